@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using System.Diagnostics;
 using System.Drawing;
 using System.IO;
-using Aero.Wizard.Controls;
 using Aero.Wizard;
 using System.Text.RegularExpressions;
 using DefaultProgramsEditorWizard.WizardDialogPages.FileType;

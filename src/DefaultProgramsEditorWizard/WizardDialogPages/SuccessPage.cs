@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Windows.Forms;
-using Aero.Wizard.Controls;
 using Aero.Wizard;
 using System.Diagnostics;
 using System.Drawing;
