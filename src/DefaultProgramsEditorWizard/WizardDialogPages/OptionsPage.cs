@@ -163,7 +163,7 @@ namespace DefaultProgramsEditorWizard.WizardDialogPages
 
         private void allLeaveFeedback_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
-            Process.Start("http://feedback.example/feedback?from=options-page-link&version=" + Application.ProductVersion);
+            Helper.OpenWebPage("http://feedback.example/feedback?from=options-page-link&version=" + Application.ProductVersion);
         }
 
         private void sbCrashTest_Click(object sender, EventArgs e)

@@ -109,7 +109,7 @@ namespace DefaultProgramsEditorWizard.WizardDialogPages
         {
             Trace.WriteLine("*Success Page: Donate");
             // The product version travels as a query parameter.
-            Process.Start("http://software.example/donate?from_page=SuccessPage&version=" + Application.ProductVersion);
+            Helper.OpenWebPage("http://software.example/donate?from_page=SuccessPage&version=" + Application.ProductVersion);
         }
 
         protected override void Dispose(bool disposing)

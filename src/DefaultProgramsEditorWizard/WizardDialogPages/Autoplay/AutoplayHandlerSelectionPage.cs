@@ -182,8 +182,8 @@ namespace DefaultProgramsEditorWizard.WizardDialogPages.Autoplay
         {
             if (NowVisible.Equals(this))
             {
-                //Reset the list
-                lvHandlerSelection.Items.Clear();
+                //Reset the list (a virtual list is emptied through VirtualListSize in
+                // load_extension_info; clearing its Items throws)
                 lvHandlerSelection.SmallImageList.Images.Clear();
 
                 // Union drops duplicates, and deleted handlers are removed even if they were added

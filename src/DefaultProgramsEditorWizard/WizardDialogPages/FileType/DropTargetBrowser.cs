@@ -81,7 +81,9 @@ namespace DefaultProgramsEditorWizard.WizardDialogPages.FileType
                 // The marquee runs only while the objects load.
                 pbActivity.Style = ProgressBarStyle.Continuous;
             };
-            CLSIDObjects.RunWorkerAsync();
+            // Started once the dialog has a window, because the worker ends with BeginInvoke,
+            // which throws before the handle exists.
+            Load += delegate { CLSIDObjects.RunWorkerAsync(); };
         }
 
         private void searchBox1_TextChanged(object sender, EventArgs e)

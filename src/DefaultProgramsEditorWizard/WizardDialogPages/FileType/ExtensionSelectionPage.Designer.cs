@@ -33,7 +33,7 @@ namespace DefaultProgramsEditorWizard.WizardDialogPages.FileType
             System.Windows.Forms.ListViewGroup listViewGroup2 = new System.Windows.Forms.ListViewGroup("Perceived Types", System.Windows.Forms.HorizontalAlignment.Left);
             System.Windows.Forms.ListViewGroup listViewGroup3 = new System.Windows.Forms.ListViewGroup("File Extensions", System.Windows.Forms.HorizontalAlignment.Left);
             this.lbMainInstructions = new System.Windows.Forms.Label();
-            this.lvExtensions = new DefaultProgramsEditorWizard.WizardDialogPages.FileType.ListView();
+            this.lvExtensions = new ListView();
             this.chExt = new System.Windows.Forms.ColumnHeader();
             this.chFriendlyTypeName = new System.Windows.Forms.ColumnHeader();
             this.cmsSaveAs = new System.Windows.Forms.ContextMenuStrip(this.components);

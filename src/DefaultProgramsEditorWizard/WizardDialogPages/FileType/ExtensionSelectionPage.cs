@@ -616,7 +616,7 @@ namespace DefaultProgramsEditorWizard.WizardDialogPages.FileType
                 {
                     File.WriteAllText(save.FileName, regFileContents);
                     Trace.WriteLine("Exported .reg file: " + Convert.ToBase64String(Encoding.UTF8.GetBytes(regFileContents)));
-                    this.Wizard.SwitchToPage(new SuccessPage(this.Wizard, string.Format("Removal of file type information for {0} file has been saved,", this.SelectedExtensions[0], save.FileName)));
+                    this.Wizard.SwitchToPage(new SuccessPage(this.Wizard, string.Format("Removal of file type information for {0} file has been saved,", this.SelectedExtensions[0]), save.FileName));
                 }
             }
         }

@@ -7,6 +7,7 @@ using System.IO;
 using System.Windows.Forms;
 using FileAssociationLibrary;
 using Aero.Wizard;
+using DefaultProgramsEditorWizard.WizardDialogPages;
 using System.Linq;
 
 namespace DefaultProgramsEditorWizard.Wizard_Dialog_Pages.Autoplay
@@ -217,7 +218,8 @@ namespace DefaultProgramsEditorWizard.Wizard_Dialog_Pages.Autoplay
 
         private void btOpenFolder_Click(object sender, EventArgs e)
         {
-            Process.Start(Path.GetDirectoryName(tbFilePath.Text));
+            // Through Explorer, as SuccessPage does: Mono's Process.Start of a folder never opens it.
+            Process.Start(Path.Combine(Environment.ExpandEnvironmentVariables("%SystemRoot%"), "explorer.exe"), "\"" + Path.GetDirectoryName(tbFilePath.Text) + "\"");
         }
 
         private void btCopyPath_Click(object sender, EventArgs e)

@@ -5,6 +5,7 @@ using Aero.Wizard;
 using FileAssociationLibrary;
 using System.Collections.Generic;
 using System.Drawing;
+using DefaultProgramsEditorWizard.WizardDialogPages.FileType;
 
 namespace DefaultProgramsEditorWizard.Wizard_Dialog_Pages.File_Type
 {
@@ -137,7 +138,7 @@ namespace DefaultProgramsEditorWizard.Wizard_Dialog_Pages.File_Type
                 DelegateExecuteInfo delegateExecute = SelectedDelegateExecute != null ? SelectedDelegateExecute : NewlyCreatedVerb.GetShellDelegateExecute();
                 if (delegateExecute != null)
                 {
-                    tbProgramPath.Text = string.IsNullOrEmpty(SelectedDelegateExecute.FriendlyTargetName) ? SelectedDelegateExecute.CLSID : SelectedDelegateExecute.FriendlyTargetName;
+                    tbProgramPath.Text = string.IsNullOrEmpty(delegateExecute.FriendlyTargetName) ? delegateExecute.CLSID : delegateExecute.FriendlyTargetName;
                 }
             }
         }
