@@ -194,7 +194,16 @@ namespace DefaultProgramsEditorWizard
         public static void OpenWebPage(string url)
         {
             Trace.WriteLine("*Helper: OpenWebPage " + url);
-            Process.Start(Path.Combine(Environment.ExpandEnvironmentVariables("%SystemRoot%"), "explorer.exe"), "\"" + url + "\"");
+            StartExplorer("\"" + url + "\"");
+        }
+
+        /// <summary>
+        /// Starts %SystemRoot%\explorer.exe with the arguments: a web address, a folder, or
+        /// /select,"file". Mono's Process.Start of an address or a folder never reaches a program.
+        /// </summary>
+        public static void StartExplorer(string arguments)
+        {
+            Process.Start(Path.Combine(Environment.ExpandEnvironmentVariables("%SystemRoot%"), "explorer.exe"), arguments);
         }
 
         /// <summary>

@@ -275,7 +275,7 @@ namespace FileAssociationLibrary
         /// </summary>
         public ExtensionInfo GetExtensionInfo(string extension)
         {
-            string choice = Registry.CurrentUser.TryOpenSubKey(FileExts + extension + @"\UserChoice").TryGetValue("Progid");
+            string choice = OpenKey(UserChoiceName(extension)).TryGetValue("Progid");
             string name = string.IsNullOrEmpty(choice) ? ClassValue(extension, string.Empty) : choice;
             if (name == null)
             {
@@ -858,7 +858,7 @@ namespace FileAssociationLibrary
                     string progID = associations.TryGetValue(extension);
                     app.Capabilities.Add(extension);
                     app.ProgIDs[extension] = progID;
-                    string choice = Registry.CurrentUser.TryOpenSubKey(FileExts + extension + @"\UserChoice").TryGetValue("Progid");
+                    string choice = OpenKey(UserChoiceName(extension)).TryGetValue("Progid");
                     if (choice != null && string.Equals(choice, progID, StringComparison.OrdinalIgnoreCase))
                     {
                         app.Controlled.Add(extension);

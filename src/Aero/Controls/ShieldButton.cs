@@ -1,6 +1,5 @@
 using System.Drawing;
 using System.Windows.Forms;
-using System.Windows.Forms.VisualStyles;
 
 namespace Aero.Controls
 {
@@ -37,12 +36,7 @@ namespace Aero.Controls
 
         protected override void OnPaint(PaintEventArgs e)
         {
-            bool hot = ClientRectangle.Contains(PointToClient(MousePosition));
-            PushButtonState state = !Enabled ? PushButtonState.Disabled
-                : hot && MouseButtons == MouseButtons.Left ? PushButtonState.Pressed
-                : hot ? PushButtonState.Hot
-                : Focused ? PushButtonState.Default : PushButtonState.Normal;
-            ButtonRenderer.DrawButton(e.Graphics, ClientRectangle, Focused && ShowFocusCues, state);
+            ButtonFace.Draw(this, e.Graphics, Focused && ShowFocusCues);
 
             // The image and the text are centred together, the image first.
             int textWidth = TextRenderer.MeasureText(e.Graphics, Text, Font).Width;

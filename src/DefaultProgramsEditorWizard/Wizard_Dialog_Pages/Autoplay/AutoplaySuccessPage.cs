@@ -218,8 +218,7 @@ namespace DefaultProgramsEditorWizard.Wizard_Dialog_Pages.Autoplay
 
         private void btOpenFolder_Click(object sender, EventArgs e)
         {
-            // Through Explorer, as SuccessPage does: Mono's Process.Start of a folder never opens it.
-            Process.Start(Path.Combine(Environment.ExpandEnvironmentVariables("%SystemRoot%"), "explorer.exe"), "\"" + Path.GetDirectoryName(tbFilePath.Text) + "\"");
+            Helper.StartExplorer("\"" + Path.GetDirectoryName(tbFilePath.Text) + "\"");
         }
 
         private void btCopyPath_Click(object sender, EventArgs e)

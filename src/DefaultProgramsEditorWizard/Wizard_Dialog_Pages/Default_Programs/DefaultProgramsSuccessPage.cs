@@ -1,6 +1,5 @@
 using System;
 using System.ComponentModel;
-using System.Diagnostics;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.IO;
@@ -220,7 +219,7 @@ namespace DefaultProgramsEditorWizard.Wizard_Dialog_Pages.Default_Programs
         private void btOpenFolder_Click(object sender, EventArgs e)
         {
             // Explorer opens the folder with the file selected, as on the other success page.
-            Process.Start(Path.Combine(Environment.ExpandEnvironmentVariables("%SystemRoot%"), "explorer.exe"), "/select,\"" + tbFilePath.Text.Replace("\"", "") + "\"");
+            Helper.StartExplorer("/select,\"" + tbFilePath.Text.Replace("\"", "") + "\"");
         }
 
         private void btCopyPath_Click(object sender, EventArgs e)
