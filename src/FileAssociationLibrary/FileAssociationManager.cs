@@ -38,6 +38,11 @@ namespace FileAssociationLibrary
             RegistryLocation.UserAllFSObjects, RegistryLocation.SystemAllFSObjects
         };
 
+        /// <summary>
+        /// The keys of a classes root that hold other classes or registrations, not a file type.
+        /// </summary>
+        private static readonly string[] ClassContainers = { "*", "AllFilesystemObjects", "Applications", "SystemFileAssociations", "CLSID", "Interface", "TypeLib", "AppID", "MIME", "Wow6432Node" };
+
         private static readonly RegistryLocation[] UserThenSystem = { RegistryLocation.User, RegistryLocation.System };
 
         [DllImport("shlwapi.dll", CharSet = CharSet.Unicode)]
@@ -290,7 +295,8 @@ namespace FileAssociationLibrary
         }
 
         /// <summary>
-        /// Every key of HKCU and HKLM Software\Classes that is not an extension, once per hive.
+        /// Every key of HKCU and HKLM Software\Classes that is neither an extension nor one of the
+        /// classes root's containers, once per hive.
         /// </summary>
         public List<ProgID> GetProgIDs()
         {
@@ -300,7 +306,7 @@ namespace FileAssociationLibrary
                 RegistryKey root = ClassesKey(location);
                 if (root != null)
                 {
-                    progIDs.AddRange(root.GetSubKeyNames().Where(name => !name.StartsWith(".")).Select(name => new ProgID(root, name, false)
+                    progIDs.AddRange(root.GetSubKeyNames().Where(name => !name.StartsWith(".") && !ClassContainers.Contains(name, StringComparer.OrdinalIgnoreCase)).Select(name => new ProgID(root, name, false)
                     {
                         Location = location == RegistryLocation.User ? RegistryLocation.UserProgID : RegistryLocation.SystemProgID
                     }));
@@ -472,7 +478,8 @@ namespace FileAssociationLibrary
 
         /// <summary>
         /// Writes the verb at verb.Location for the extension (ProgID locations under the
-        /// extension's ProgID).
+        /// extension's ProgID, or at the extension's own scope when it has no ProgID). A key name
+        /// already used in that shell key gets a counter, so no command is overwritten.
         /// </summary>
         public void CreateVerb(ExtensionInfo ext, Verb verb) => CreateVerb(ext, verb, new RegChanges());
 
@@ -480,6 +487,12 @@ namespace FileAssociationLibrary
 
         private static string CreateVerb(ExtensionInfo ext, Verb verb, RegChanges changes)
         {
+            if (VerbClassPath(verb.Location, ext) == null && (verb.Location == RegistryLocation.UserProgID || verb.Location == RegistryLocation.SystemProgID))
+            {
+                verb.Location = verb.Location == RegistryLocation.UserProgID ? RegistryLocation.UserExtension : RegistryLocation.SystemExtension;
+            }
+
+            verb.KeyName = EnsureValidKeyName(VerbClassKey(verb.Location, ext).TryOpenSubKey("shell"), verb.KeyName);
             string key = VerbKeyName(ext, verb);
             changes.CreateKey(key);
             changes.SetValueIfAny(key, string.Empty, verb.DefaultValue);
@@ -808,7 +821,7 @@ namespace FileAssociationLibrary
                 return changes.Text;
             }
 
-            string mruList = OpenKey(app.KeyLocation).TryGetValue("MRUList");
+            string mruList = changes.GetValue(app.KeyLocation, "MRUList");
             changes.DeleteValue(app.KeyLocation, app.ValueName);
             if (mruList != null)
             {
@@ -1080,6 +1093,27 @@ namespace FileAssociationLibrary
 
                 Section(key);
                 Text += (name.Length == 0 ? "@" : Quote(name)) + "=" + (value is int ? "dword:" + ((int)value).ToString("x8") : Quote((string)value)) + "\r\n";
+            }
+
+            /// <summary>
+            /// A string value as these changes leave it: in text, the last one set for it there,
+            /// else the registry's.
+            /// </summary>
+            public string GetValue(string key, string name)
+            {
+                string value = OpenKey(key).TryGetValue(name);
+                string prefix = Quote(name) + "=\"";
+                string current = null;
+                foreach (string line in (Text ?? string.Empty).Split(new[] { "\r\n" }, StringSplitOptions.None))
+                {
+                    current = line.StartsWith("[") ? line : current;
+                    if (current == "[" + key + "]" && line.StartsWith(prefix))
+                    {
+                        value = line.Substring(prefix.Length, line.Length - prefix.Length - 1).Replace("\\\"", "\"").Replace(@"\\", @"\");
+                    }
+                }
+
+                return value;
             }
 
             public void SetValueIfAny(string key, string name, string value)

@@ -179,7 +179,8 @@ namespace Tests
             {
                 var menu = OpenContextMenu(w);
 
-                var add = AddVerb(w, menu, "Edit Me", "rbAddToFileType", "rbUseCommand");
+                // The file type has a command named "open" already: the new one must not replace it.
+                var add = AddVerb(w, menu, "Open", "rbAddToFileType", "rbUseCommand");
                 Scratch.Field<TextBox>(add, "tbProgramPath").Text = "\"/opt/tools/abcedit.exe\" \"%1\"";
                 Scratch.Field<CheckBox>(add, "cbUseDDE").Checked = true;
                 Scratch.Answer(f =>
@@ -207,12 +208,14 @@ namespace Tests
                 Click(add, "btNext");
 
                 Assert.Same(menu, Page<ContextMenuPage>(w));
-                Assert.Equal(new[] { "EditMe", "DropIt", "RunIt" }, menu.NewVerbs.Select(v => v.KeyName));
+                Assert.Equal(new[] { "Open", "DropIt", "RunIt" }, menu.NewVerbs.Select(v => v.KeyName));
                 Assert.Equal(menu.NewVerbs, Verbs(menu).Skip(Verbs(menu).Length - 3));
 
-                string edit = Classes + @"abcfile\shell\EditMe", drop = Classes + @"SystemFileAssociations\.abc\shell\DropIt", run = Classes + @"*\shell\RunIt";
+                string edit = Classes + @"abcfile\shell\Open2", drop = Classes + @"SystemFileAssociations\.abc\shell\DropIt", run = Classes + @"*\shell\RunIt";
                 Save(menu, "sbSave", toFile, () => Scratch.Exists(edit));
-                Assert.Equal("Edit Me", Scratch.Value(edit, ""));
+                Assert.Equal("Open", Scratch.Value(edit, ""));
+                Assert.Null(Scratch.Value(Classes + @"abcfile\shell\open", ""));
+                Assert.Equal("\"/opt/tools/abcedit.exe\" \"%1\"", Scratch.Value(Classes + @"abcfile\shell\open\command", ""));
                 Assert.Equal("\"/opt/tools/abcedit.exe\" \"%1\"", Scratch.Value(edit + @"\command", ""));
                 Assert.Equal("[open(\"%1\")]", Scratch.Value(edit + @"\ddeexec", ""));
                 Assert.Equal("abcedit", Scratch.Value(edit + @"\ddeexec\Application", ""));
@@ -281,6 +284,8 @@ namespace Tests
                 var change = Page<ChangeFileTypePage>(w);
                 var types = Scratch.Field<ListView>(change, "lvFileTypes");
                 Pump(() => types.VirtualListSize > 1);
+                // Applications is a container of the classes root, not a file type.
+                Assert.Equal(new[] { "abcfile", "xyzfile" }, Scratch.Field<System.Collections.Generic.List<ProgID>>(change, "CurrentList").Select(p => p.KeyName));
                 Scratch.Field<Aero.Controls.SearchBox>(change, "sbSearch").Text = "xyzfile";
                 Pump(() => types.VirtualListSize == 1 && Scratch.Field<ProgID>(change, "ReplacementProgID")?.KeyName == "xyzfile");
 

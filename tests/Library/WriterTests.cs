@@ -123,6 +123,8 @@ namespace Tests
                 create(ext, convert);
                 create(ext, new Verb() { KeyName = "send", Location = RegistryLocation.HKCU_Type_Verb, DelegateExecute = new DelegateExecuteInfo(null, "{DE}") });
                 delete(ext, ext.ContextMenuVerbs.Verbs.Single(v => v.KeyName == "open"));
+                // An extension without a file type takes a file-type command at its own scope.
+                create(manager.GetExtensionInfo(".nop"), new Verb() { KeyName = "open", Location = RegistryLocation.HKCU_Type_Verb, Command = "nop.exe %1" });
             };
 
             BothForms(seed,
@@ -148,6 +150,7 @@ namespace Tests
                     Assert.Equal(RegistryLocation.UserProgID, send.Location);
                     Assert.Equal("{DE}", send.GetShellDelegateExecute().CLSID);
                     Assert.Null(send.GetShellCommandPath());
+                    Assert.Equal("nop.exe %1", Scratch.Value(@"HKCU\Software\Classes\SystemFileAssociations\.nop\shell\open\command", ""));
                 });
         }
 
@@ -161,11 +164,12 @@ namespace Tests
 [HKCU\Software\Microsoft\Windows\CurrentVersion\Explorer\FileExts\.abc\OpenWithList]
 ""a""=""old.exe""
 ""b""=""keep.exe""
-""MRUList""=""ba""
+""c""=""other.exe""
+""MRUList""=""cba""
 ";
             Action<Action<ApplicationInfo>, Action<ApplicationInfo>> edit = (delete, add) =>
             {
-                foreach (ApplicationInfo app in FileAssociationManager.GetOpenWithList(manager.GetExtensionInfo(".abc")).Where(a => a.KeyName == "gone.exe" || a.ValueName == "a"))
+                foreach (ApplicationInfo app in FileAssociationManager.GetOpenWithList(manager.GetExtensionInfo(".abc")).Where(a => a.KeyName == "gone.exe" || a.ValueName == "a" || a.ValueName == "c"))
                     delete(app);
                 add(new ApplicationInfo(new Verb() { Command = "\"C:\\Apps\\new.exe\" \"%1\"" }, false));
                 add(new ApplicationInfo(new Verb() { Command = "\"C:\\known.exe\" \"%1\"" }, false));
