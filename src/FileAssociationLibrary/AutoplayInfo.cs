@@ -256,7 +256,7 @@
                         /// key name rather than by instance.
                         /// </summary>
                         public override bool Equals(object obj) => obj is AutoplayHandler && string.Equals(KeyName, ((AutoplayHandler)obj).KeyName, System.StringComparison.InvariantCultureIgnoreCase);
-                        public override int GetHashCode() => base.GetHashCode();
+                        public override int GetHashCode() => KeyName == null ? 0 : System.StringComparer.InvariantCultureIgnoreCase.GetHashCode(KeyName);
                         /// <summary>
                         /// Copies only the stored fields. The clone resolves its text, command path
                         /// and verb afresh on first read.

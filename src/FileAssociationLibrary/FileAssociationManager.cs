@@ -988,7 +988,8 @@ namespace FileAssociationLibrary
 
         /// <summary>
         /// Writes Handlers\KeyName. A CommandPath is stored as the command of InvokeProgID's
-        /// InvokeVerb, which become KeyName and "open" when not set.
+        /// InvokeVerb, which become KeyName and "open" when not set. A handler that runs through
+        /// InitCmdLine, without InvokeProgID, keeps it and gets no ProgID or command.
         /// </summary>
         public void SaveAutoplayHandler(AutoplayHandler handler) => SaveAutoplayHandler(handler, new RegChanges());
 
@@ -996,7 +997,7 @@ namespace FileAssociationLibrary
 
         private static string SaveAutoplayHandler(AutoplayHandler handler, RegChanges changes)
         {
-            string command = handler.CommandPath;
+            string command = handler.InvokeProgIDName == null && !string.IsNullOrEmpty(handler.InitCmdLine) ? null : handler.CommandPath;
             if (!string.IsNullOrEmpty(command))
             {
                 handler.InvokeProgIDName = handler.InvokeProgIDName ?? handler.KeyName;

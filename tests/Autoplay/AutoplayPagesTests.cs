@@ -39,8 +39,14 @@ namespace Tests
 @=""\""C:\\viewer.exe\"" \""%1\""""
 [HKLM\SOFTWARE\Microsoft\Windows\CurrentVersion\explorer\AutoplayHandlers\EventHandlers\PlayMusicFilesOnArrival]
 ""PlayMusic_using_Player""=""""
+[HKLM\SOFTWARE\Microsoft\Windows\CurrentVersion\explorer\AutoplayHandlers\Handlers\SampleCamImportOnArrival]
+""Action""=""Import with camera tool""
+""Provider""=""Sample Cam""
+""InitCmdLine""=""/usr/bin/camtool --import""
+""CLSID""=""{33333333-3333-3333-3333-333333333333}""
 [HKLM\SOFTWARE\Microsoft\Windows\CurrentVersion\explorer\AutoplayHandlers\EventHandlers\ShowPicturesOnArrival]
 ""ShowPics_using_Viewer""=""""
+""SampleCamImportOnArrival""=""""
 [HKCU\Software\Classes]
 ";
 
@@ -118,6 +124,13 @@ namespace Tests
                 Scratch.Field<Button>(selection, "btNext").PerformClick();
 
                 Assert.Same(options, Page<AutoplayMediaOptionsPage>(w));
+                // The added handler is listed once when Add is opened again.
+                Scratch.Field<Button>(options, "btAdd").PerformClick();
+                selection = Page<AutoplayHandlerSelectionPage>(w);
+                Assert.Single(Scratch.Field<System.Collections.Generic.List<AutoplayHandler>>(selection, "CurrentList"), h => Same(h.KeyName, "ShowPics_using_Viewer"));
+                Scratch.Field<Button>(selection, "btCancel").PerformClick();
+
+                Assert.Same(options, Page<AutoplayMediaOptionsPage>(w));
                 SelectRow(options, "lvHandlers", "Show pictures");
                 var success = Save(w, options, toFile, () => Offered("PlayMusicFilesOnArrival", "ShowPics_using_Viewer"));
                 Assert.True(Offered("PlayMusicFilesOnArrival", "PlayMusic_using_Player"));
@@ -164,19 +177,29 @@ namespace Tests
         {
             using (var w = new WizardDialog())
             {
-                var options = OpenMedia(w, "PlayMusicFilesOnArrival");
-                SelectRow(options, "lvHandlers", "Play music");
-                Scratch.Field<Button>(options, "btEdit").PerformClick();
+                var options = OpenMedia(w, "ShowPicturesOnArrival");
+                // The camera handler runs through InitCmdLine, shown read-only: only its action changes.
+                foreach (var edit in new[] { new[] { "Show pictures", "Show all pictures", "\"C:\\viewer2.exe\" \"%1\"" }, new[] { "Import with camera tool", "Import photos", null } })
+                {
+                    SelectRow(options, "lvHandlers", edit[0]);
+                    Scratch.Field<Button>(options, "btEdit").PerformClick();
+                    var handlerPage = Page<AutoplayHandlerPage>(w);
+                    Scratch.Field<TextBox>(handlerPage, "tbActionName").Text = edit[1];
+                    if (edit[2] != null)
+                        Scratch.Field<TextBox>(handlerPage, "tbProgramPath").Text = edit[2];
+                    Scratch.Field<Button>(handlerPage, "btNext").PerformClick();
+                }
 
-                var handlerPage = Page<AutoplayHandlerPage>(w);
-                Scratch.Field<TextBox>(handlerPage, "tbActionName").Text = "Play all music";
-                Scratch.Field<TextBox>(handlerPage, "tbProgramPath").Text = "\"C:\\player2.exe\" \"%1\"";
-                Scratch.Field<Button>(handlerPage, "btNext").PerformClick();
+                SelectRow(options, "lvHandlers", "Show all pictures");
+                Save(w, options, toFile, () => "Show all pictures".Equals(Scratch.Value(AP + @"Handlers\ShowPics_using_Viewer", "Action")));
+                Assert.Equal("\"C:\\viewer2.exe\" \"%1\"", Scratch.Value(@"HKLM\Software\Classes\Viewer.AutoPlay\shell\open\command", ""));
+                Assert.Equal("Viewer", Scratch.Value(AP + @"Handlers\ShowPics_using_Viewer", "Provider"));
 
-                SelectRow(options, "lvHandlers", "Play all music");
-                Save(w, options, toFile, () => "Play all music".Equals(Scratch.Value(AP + @"Handlers\PlayMusic_using_Player", "Action")));
-                Assert.Equal("\"C:\\player2.exe\" \"%1\"", Scratch.Value(@"HKLM\Software\Classes\Player.AutoPlay\shell\play\command", ""));
-                Assert.Equal("Player", Scratch.Value(AP + @"Handlers\PlayMusic_using_Player", "Provider"));
+                string cam = AP + @"Handlers\SampleCamImportOnArrival";
+                Assert.Equal("Import photos", Scratch.Value(cam, "Action"));
+                Assert.Equal("/usr/bin/camtool --import", Scratch.Value(cam, "InitCmdLine"));
+                Assert.Null(Scratch.Value(cam, "InvokeProgID"));
+                Assert.False(Scratch.Exists(@"HKLM\Software\Classes\SampleCamImportOnArrival"));
             }
         }
 
