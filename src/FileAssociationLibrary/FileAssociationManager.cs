@@ -169,11 +169,13 @@ namespace FileAssociationLibrary
         /// </summary>
         public static string EnsureValidKeyName(RegistryKey parent, string proposed) => EnsureValidKeyName(new[] { parent }, proposed);
 
-        private static string EnsureValidKeyName(RegistryKey[] parents, string proposed)
+        private static string EnsureValidKeyName(RegistryKey[] parents, string proposed) => EnsureValidKeyName(name => parents.Any(parent => parent.TryOpenSubKey(name) != null), proposed);
+
+        private static string EnsureValidKeyName(Func<string, bool> taken, string proposed)
         {
             string name = proposed.Replace(@"\", string.Empty).Trim();
             string candidate = name;
-            for (int count = 2; parents.Any(parent => parent.TryOpenSubKey(candidate) != null); count++)
+            for (int count = 2; taken(candidate); count++)
             {
                 candidate = name + count;
             }
@@ -479,7 +481,8 @@ namespace FileAssociationLibrary
         /// <summary>
         /// Writes the verb at verb.Location for the extension (ProgID locations under the
         /// extension's ProgID, or at the extension's own scope when it has no ProgID). A key name
-        /// already used in that shell key gets a counter, so no command is overwritten.
+        /// used in that shell key, as the changes so far leave it, gets a counter, so no command
+        /// is overwritten.
         /// </summary>
         public void CreateVerb(ExtensionInfo ext, Verb verb) => CreateVerb(ext, verb, new RegChanges());
 
@@ -492,7 +495,8 @@ namespace FileAssociationLibrary
                 verb.Location = verb.Location == RegistryLocation.UserProgID ? RegistryLocation.UserExtension : RegistryLocation.SystemExtension;
             }
 
-            verb.KeyName = EnsureValidKeyName(VerbClassKey(verb.Location, ext).TryOpenSubKey("shell"), verb.KeyName);
+            string shell = ShellKeyName(ext, verb.Location);
+            verb.KeyName = EnsureValidKeyName(name => changes.KeyExists(shell + @"\" + name), verb.KeyName);
             string key = VerbKeyName(ext, verb);
             changes.CreateKey(key);
             changes.SetValueIfAny(key, string.Empty, verb.DefaultValue);
@@ -553,15 +557,17 @@ namespace FileAssociationLibrary
 
         private static RegistryKey VerbClassKey(RegistryLocation location, ExtensionInfo ext) => ClassesKey(location).TryOpenSubKey(VerbClassPath(location, ext));
 
-        private static string VerbKeyName(ExtensionInfo ext, Verb verb)
+        private static string VerbKeyName(ExtensionInfo ext, Verb verb) => ShellKeyName(ext, verb.Location) + @"\" + verb.KeyName;
+
+        private static string ShellKeyName(ExtensionInfo ext, RegistryLocation location)
         {
-            string classPath = VerbClassPath(verb.Location, ext);
+            string classPath = VerbClassPath(location, ext);
             if (classPath == null)
             {
-                throw new ArgumentException(ext.Extension + " has no key for verbs at " + verb.Location);
+                throw new ArgumentException(ext.Extension + " has no key for verbs at " + location);
             }
 
-            return ClassesName(verb.Location) + @"\" + classPath + @"\shell\" + verb.KeyName;
+            return ClassesName(location) + @"\" + classPath + @"\shell";
         }
 
         /// <summary>
@@ -1105,7 +1111,7 @@ namespace FileAssociationLibrary
                 string value = OpenKey(key).TryGetValue(name);
                 string prefix = Quote(name) + "=\"";
                 string current = null;
-                foreach (string line in (Text ?? string.Empty).Split(new[] { "\r\n" }, StringSplitOptions.None))
+                foreach (string line in Lines)
                 {
                     current = line.StartsWith("[") ? line : current;
                     if (current == "[" + key + "]" && line.StartsWith(prefix))
@@ -1116,6 +1122,30 @@ namespace FileAssociationLibrary
 
                 return value;
             }
+
+            /// <summary>
+            /// Whether a key stands as these changes leave it: in text, as the last section made
+            /// for it or deleted for it or a parent there says, else as in the registry.
+            /// </summary>
+            public bool KeyExists(string key)
+            {
+                bool exists = OpenKey(key) != null;
+                foreach (string line in Lines)
+                {
+                    if (line.Equals("[" + key + "]", StringComparison.OrdinalIgnoreCase))
+                    {
+                        exists = true;
+                    }
+                    else if (line.StartsWith("[-") && (key + @"\").StartsWith(line.Substring(2, line.Length - 3) + @"\", StringComparison.OrdinalIgnoreCase))
+                    {
+                        exists = false;
+                    }
+                }
+
+                return exists;
+            }
+
+            private string[] Lines => (Text ?? string.Empty).Split(new[] { "\r\n" }, StringSplitOptions.None);
 
             public void SetValueIfAny(string key, string name, string value)
             {

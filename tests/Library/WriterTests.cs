@@ -123,6 +123,9 @@ namespace Tests
                 create(ext, convert);
                 create(ext, new Verb() { KeyName = "send", Location = RegistryLocation.HKCU_Type_Verb, DelegateExecute = new DelegateExecuteInfo(null, "{DE}") });
                 delete(ext, ext.ContextMenuVerbs.Verbs.Single(v => v.KeyName == "open"));
+                // A new command takes the key name of a deleted one, and one already used gets a counter.
+                create(ext, new Verb() { KeyName = "open", Location = RegistryLocation.HKCU_Type_Verb, Command = "edit.exe %1" });
+                create(ext, new Verb() { KeyName = "send", Location = RegistryLocation.HKCU_Type_Verb, Command = "mail.exe %1" });
                 // An extension without a file type takes a file-type command at its own scope.
                 create(manager.GetExtensionInfo(".nop"), new Verb() { KeyName = "open", Location = RegistryLocation.HKCU_Type_Verb, Command = "nop.exe %1" });
             };
@@ -138,8 +141,10 @@ namespace Tests
                 {
                     VerbList menu = manager.GetExtensionInfo(".abc").ContextMenuVerbs;
                     Verb open = menu.Verbs.Single(v => v.KeyName == "open");
-                    Assert.Equal(RegistryLocation.SystemProgID, open.Location);
-                    Assert.Null(open.LesserPrecedenceVerb);
+                    Assert.Equal(RegistryLocation.UserProgID, open.Location);
+                    Assert.Equal("edit.exe %1", open.GetShellCommandPath());
+                    Assert.Null(open.DefaultValue);
+                    Assert.Equal(RegistryLocation.SystemProgID, open.LesserPrecedenceVerb.Location);
                     Verb convert = menu.Verbs.Single(v => v.KeyName == "convert");
                     Assert.Equal(RegistryLocation.UserExtension, convert.Location);
                     Assert.Equal("Con&vert", convert.GetShellDisplayText());
@@ -150,6 +155,7 @@ namespace Tests
                     Assert.Equal(RegistryLocation.UserProgID, send.Location);
                     Assert.Equal("{DE}", send.GetShellDelegateExecute().CLSID);
                     Assert.Null(send.GetShellCommandPath());
+                    Assert.Equal("mail.exe %1", menu.Verbs.Single(v => v.KeyName == "send2").GetShellCommandPath());
                     Assert.Equal("nop.exe %1", Scratch.Value(@"HKCU\Software\Classes\SystemFileAssociations\.nop\shell\open\command", ""));
                 });
         }
