@@ -107,7 +107,7 @@
 
                     public static class CaseInsensitiveContains {
                         public static bool Contains(this IEnumerable<string> List, string PotentialMatch, bool IgnoreCase) {
-                            if (IgnoreCase) {
+                            if (!IgnoreCase) {
                                 return Enumerable.Contains(List, PotentialMatch);
                             }
 
@@ -120,6 +120,6 @@
                             return false;
                         }
 
-                        public static bool Contains(this IEnumerable<string> List, List<string> PotentialMatches, bool IgnoreCase) => List.Any(item => PotentialMatches.Any(candidate => string.Compare(item, candidate, !IgnoreCase) == 0));
+                        public static bool Contains(this IEnumerable<string> List, List<string> PotentialMatches, bool IgnoreCase) => List.Any(item => PotentialMatches.Any(candidate => string.Compare(item, candidate, IgnoreCase) == 0));
                     }
                 }

@@ -29,12 +29,13 @@ namespace FileAssociationLibrary
 			// A multi-level path is walked one level at a time, so each missing level is created
 			// along the way.
 			if (parts.Length > 1)
-				return Key.OpenOrCreate(parts[0]).OpenOrCreate(Subkey.Remove(0, parts[0].Length));
+				using (RegistryKey Parent = Key.OpenOrCreate(parts[0]))
+					return Parent.OpenOrCreate(Subkey.Remove(0, parts[0].Length));
 
 			string[] subkeys = Key.GetSubKeyNames();
 			// Only an existing name is opened. Anything else is created, so the result is never
 			// null for a valid name.
-			if (subkeys.Length > 0 && subkeys.Contains(Subkey, false))
+			if (subkeys.Length > 0 && subkeys.Contains(Subkey, true))
 				return Key.OpenSubKey(Subkey, true);
 			else
 				return Key.CreateSubKey(Subkey);
@@ -49,12 +50,14 @@ namespace FileAssociationLibrary
 			Trace.WriteLine("OpenOrCreate: " + Key.ToString() + ", " + Subkey + ", " + Writeable.ToString());
 			Subkey = Subkey.Trim('\\');
 			string[] parts = Subkey.Split(new char[] { '\\' }, StringSplitOptions.RemoveEmptyEntries);
+			// Every intermediate level is opened writable, so that a missing level below it can be
+			// created; only the last level follows the Writeable flag.
 			if (parts.Length > 1)
-				return Key.OpenOrCreate(parts[0], Writeable).OpenOrCreate(Subkey.Remove(0, parts[0].Length), Writeable);
+				using (RegistryKey Parent = Key.OpenOrCreate(parts[0], true))
+					return Parent.OpenOrCreate(Subkey.Remove(0, parts[0].Length), Writeable);
 
 			string[] subkeys = Key.GetSubKeyNames();
-			// Every intermediate level is also opened with the same Writeable flag.
-			if (subkeys.Length > 0 && subkeys.Contains(Subkey, false))
+			if (subkeys.Length > 0 && subkeys.Contains(Subkey, true))
 				return Key.OpenSubKey(Subkey, Writeable);
 			else
 				return Key.CreateSubKey(Subkey);
@@ -152,7 +155,7 @@ namespace FileAssociationLibrary
 			if (Key == null)
 				return false;
 			else
-				return Key.GetSubKeyNames().Contains(subkey, false);
+				return Key.GetSubKeyNames().Contains(subkey, true);
 		}
 
 		/// <summary>
@@ -164,7 +167,7 @@ namespace FileAssociationLibrary
 		public static bool TryDeleteSubKeyTree(this RegistryKey Key, string subkey)
 		{
 			// A subkey that is absent returns false without attempting the delete.
-			if (Key != null && Key.GetSubKeyNames().Contains(subkey, false))
+			if (Key != null && Key.GetSubKeyNames().Contains(subkey, true))
 			{
 				try
 				{

@@ -47,6 +47,7 @@
                             VerbList returnedclone = this.MemberwiseClone() as VerbList;
                             Verb[] newverb = new Verb[this.Verbs.Count];
                             this.Verbs.CopyTo(newverb);
+                            returnedclone.Verbs = new List<Verb>(newverb);
                             return returnedclone;
                         }
 

@@ -81,6 +81,13 @@ namespace Tests
             Assert.Null(print.GetShellCommandPath());
             Assert.Equal("share", menu.Verbs[3].GetShellDisplayText());
 
+            // A clone's verbs are its own; key names are matched ignoring case only when asked.
+            ((VerbList)menu.Clone()).Verbs.Clear();
+            Assert.Equal(4, menu.Verbs.Count);
+            string[] names = menu.Verbs.Select(v => v.KeyName.ToUpper()).ToArray();
+            Assert.True(names.Contains("open", true) && names.Contains(new List<string> { "x", "edit" }, true));
+            Assert.False(names.Contains("open", false) || names.Contains(new List<string> { "edit" }, false));
+
             // Without a ProgID only the shared locations count, and the default verb is "open".
             VerbList plain = new FileAssociationManager().GetExtensionInfo(".noprog").ContextMenuVerbs;
             Assert.Equal(new[] { "open", "share" }, plain.Verbs.Select(v => v.KeyName.ToLower()));

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using FileAssociationLibrary;
 using Xunit;
@@ -96,6 +97,10 @@ namespace Tests
                     Assert.False(Scratch.Exists(@"HKCU\Software\Microsoft\Windows\CurrentVersion\Explorer\FileExts\.abc"));
                     Assert.True(Scratch.Exists(@"HKLM\Software\Classes\abcfile"));
                 });
+
+            // Missing levels below existing ones are created, also when the last is opened read-only.
+            using (Microsoft.Win32.Registry.CurrentUser.OpenOrCreate(@"Software\Classes\.new\shell", false))
+                Assert.True(Scratch.Exists(@"HKCU\Software\Classes\.new\shell"));
         }
 
         [Fact]
@@ -268,6 +273,7 @@ namespace Tests
             Assert.Equal(@"C:\Vendor\old.exe %1", music.UserAutoplayChoice.CommandPath);
             Assert.False(music.UserAutoplayChoice.isBuiltIn);
             Assert.True(music.AutoplayHandlerOptions.Single(h => h.KeyName == "MSTakeNoAction").isBuiltIn);
+            Assert.Contains(new AutoplayHandler() { KeyName = "vendorplay" }, new HashSet<AutoplayHandler>(music.AutoplayHandlerOptions));
 
             Action<Action<AutoplayHandler>, Action<MediaFormat, AutoplayHandler>, Action<MediaFormat, AutoplayHandler>> edit = (save, add, remove) =>
             {

@@ -308,7 +308,7 @@ namespace DefaultProgramsEditorWizard.Wizard_Dialog_Pages.Default_Programs
                     ListItem.Name = Extension;
                     // "checked" means the program already controls the extension. "mixed" means
                     // its ProgID is set but it does not control the extension.
-                    ListItem.ImageKey = CaseInsensitiveContains.Contains(SelectedApplication.Controlled, Extension, false) ? "checked" :
+                    ListItem.ImageKey = CaseInsensitiveContains.Contains(SelectedApplication.Controlled, Extension, true) ? "checked" :
                         (Info.ProgID != null && Info.ProgID.KeyName == (string) SelectedApplication.ProgIDs[Extension]) ? "mixed" : "unchecked";
 
                     lvCapabilities.Items.Add(ListItem);
@@ -341,7 +341,7 @@ namespace DefaultProgramsEditorWizard.Wizard_Dialog_Pages.Default_Programs
             // ticked is assumed. A "mixed" row counts as not ticked.
             foreach(string Extension in SelectedApplication.Capabilities)
             {
-                if(CaseInsensitiveContains.Contains(SelectedApplication.Controlled, Extension, false))
+                if(CaseInsensitiveContains.Contains(SelectedApplication.Controlled, Extension, true))
                 {
                     if(!string.Equals(lvCapabilities.Items[Extension].ImageKey, "checked", StringComparison.OrdinalIgnoreCase))
                     {
@@ -381,7 +381,7 @@ namespace DefaultProgramsEditorWizard.Wizard_Dialog_Pages.Default_Programs
 
             foreach(string Extension in SelectedApplication.Capabilities)
             {
-                if(CaseInsensitiveContains.Contains(SelectedApplication.Controlled, Extension, false))
+                if(CaseInsensitiveContains.Contains(SelectedApplication.Controlled, Extension, true))
                 {
                     if(!string.Equals(lvCapabilities.Items[Extension].ImageKey, "checked", StringComparison.OrdinalIgnoreCase))
                     {
