@@ -34,6 +34,10 @@ namespace Aero.Wizard
                 //then it's a user cancel. 
                 return true;
             }
+            finally
+            {
+                proc.Dispose();
+            }
 
             return false;
         }
@@ -58,6 +62,10 @@ namespace Aero.Wizard
                 //if the process has been cancelled
                 //then it's a user cancel. 
                 return true;
+            }
+            finally
+            {
+                proc.Dispose();
             }
             return false;
         }
