@@ -156,7 +156,12 @@ namespace Tests
             using (var w = new WizardDialog())
             {
                 var selection = Find(w, "clbContextMenu", "open:abcedit", ".abc");
+                // The typing delay starts each search on the UI thread, the one thread that
+                // changes the list of running searches.
+                bool onUiThread = false;
+                Scratch.Field<System.Timers.Timer>(selection, "delay").Elapsed += delegate { onUiThread = !selection.InvokeRequired; };
                 Search(selection, "*:xyzview", ".xyz");
+                Assert.True(onUiThread);
                 Search(selection, "ABC Doc", ".abc");
                 Search(selection, "open:abcview");
                 Search(selection, "xy", ".xyz");

@@ -103,6 +103,8 @@ namespace DefaultProgramsEditorWizard.WizardDialogPages.FileType
             sbSearch.TextChanged += new System.EventHandler(searchBox1_TextChanged);
 
             delay.Elapsed += new ElapsedEventHandler(delay_Elapsed);
+            // The timer raises Elapsed on the UI thread, so searches start and finish there.
+            delay.SynchronizingObject = this;
         }
         #endregion
 
@@ -113,12 +115,12 @@ namespace DefaultProgramsEditorWizard.WizardDialogPages.FileType
             BackgroundWorker loadFilesWorker = new BackgroundWorker();
             loadFilesWorker.DoWork += delegate
             {
-                // Extensions are loaded on a worker thread. The completion handler then returns
-                // the progress bar to its idle style.
+                // Extensions are loaded on a worker thread and shown on the UI thread. The
+                // completion handler then returns the progress bar to its idle style.
                 CompleteList = new FileAssociationManager().GetExtensionsWithDetails();
-                LoadListView(CompleteList);
                 lvExtensions.BeginInvoke((MethodInvoker)delegate ()
                 {
+                    LoadListView(CompleteList);
                     lvExtensions.Focus();
                 });
             };
@@ -270,8 +272,7 @@ namespace DefaultProgramsEditorWizard.WizardDialogPages.FileType
             // ToList or ToArray. List view indices refer to positions in this sequence.
             CurrentList = info.Distinct(new Helper.ExtensionComparer());
 
-            // VirtualListSize and the selection must be changed on the UI thread, because this
-            // method is also reached from worker threads.
+            // VirtualListSize and the selection are set in a later message of the UI thread.
             lvExtensions.BeginInvoke((MethodInvoker)delegate ()
             {
                 lvExtensions.VirtualListSize = CurrentList.Count();
