@@ -99,12 +99,15 @@ namespace DefaultProgramsEditorWizard.WizardDialogPages.FileType
 			if (!Application.RenderWithVisualStyles)
 			{
 				//manually fill the background
-				e.Graphics.DrawRectangle(
-					new Pen(SystemColors.ControlDark),
-					0,
-					0,
-					Width - 1,
-					Height - CancelPanel.Height - 1);
+				using (Pen border = new Pen(SystemColors.ControlDark))
+				{
+					e.Graphics.DrawRectangle(
+						border,
+						0,
+						0,
+						Width - 1,
+						Height - CancelPanel.Height - 1);
+				}
 			}
 
 			base.OnPaint(e);
@@ -316,15 +319,17 @@ namespace DefaultProgramsEditorWizard.WizardDialogPages.FileType
 			string RegFileContent = String.Join("\r\n", FileAssociationManager.ExportAction());
 			new FileAssociationManager().ChangeProgID(SelectedExtension, RegistryLocation.User, ReplacementProgID, ref RegFileContent);
 
-			SaveFileDialog saveDialog = new SaveFileDialog();
-			saveDialog.Filter = "Registry Key files (*.reg)|*.reg|Text files (*.txt)|*.txt|All files (*.*)|*.*";
-			DialogResult saveResult = saveDialog.ShowDialog(this);
-			if (saveResult == DialogResult.OK)
+			using (SaveFileDialog saveDialog = new SaveFileDialog())
 			{
-				File.WriteAllText(saveDialog.FileName, RegFileContent);
-				// Base64 keeps the multi-line content on a single trace line.
-				Trace.WriteLine("Exported .reg file: " + Convert.ToBase64String(Encoding.UTF8.GetBytes(RegFileContent)));
-				Wizard.SwitchToPage(new SuccessPage(Wizard, string.Format("The association of \"{0}\" to \"{1}\" files has been saved,", ReplacementProgID.ToString(), SelectedExtension.Extension), saveDialog.FileName));
+				saveDialog.Filter = "Registry Key files (*.reg)|*.reg|Text files (*.txt)|*.txt|All files (*.*)|*.*";
+				DialogResult saveResult = saveDialog.ShowDialog(this);
+				if (saveResult == DialogResult.OK)
+				{
+					File.WriteAllText(saveDialog.FileName, RegFileContent);
+					// Base64 keeps the multi-line content on a single trace line.
+					Trace.WriteLine("Exported .reg file: " + Convert.ToBase64String(Encoding.UTF8.GetBytes(RegFileContent)));
+					Wizard.SwitchToPage(new SuccessPage(Wizard, string.Format("The association of \"{0}\" to \"{1}\" files has been saved,", ReplacementProgID.ToString(), SelectedExtension.Extension), saveDialog.FileName));
+				}
 			}
 		}
 

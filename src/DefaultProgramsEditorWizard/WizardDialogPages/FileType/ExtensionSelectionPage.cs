@@ -516,7 +516,10 @@ namespace DefaultProgramsEditorWizard.WizardDialogPages.FileType
             // The border is drawn only without visual styles, and it stops above the cancel panel.
             if (!Application.RenderWithVisualStyles)
             {
-                e.Graphics.DrawRectangle(new Pen(SystemColors.ControlDark, 1), 0, 0, this.Width - 1, this.Height - this.CancelPanel.Height - 1);
+                using (Pen border = new Pen(SystemColors.ControlDark, 1))
+                {
+                    e.Graphics.DrawRectangle(border, 0, 0, this.Width - 1, this.Height - this.CancelPanel.Height - 1);
+                }
             }
             base.OnPaint(e);
         }
@@ -610,14 +613,16 @@ namespace DefaultProgramsEditorWizard.WizardDialogPages.FileType
                 var FAM = new FileAssociationManager();
                 FAM.DeleteExtension(this.SelectedExtensions[0].Extension, RegistryLocation.BothSystemAndUser, ref regFileContents);
 
-                SaveFileDialog save = new SaveFileDialog();
-                save.Filter = "Registry Key files (*.reg)|*.reg|Text files (*.txt)|*.txt|All files (*.*)|*.*";
-
-                if (save.ShowDialog(this) == DialogResult.OK)
+                using (SaveFileDialog save = new SaveFileDialog())
                 {
-                    File.WriteAllText(save.FileName, regFileContents);
-                    Trace.WriteLine("Exported .reg file: " + Convert.ToBase64String(Encoding.UTF8.GetBytes(regFileContents)));
-                    this.Wizard.SwitchToPage(new SuccessPage(this.Wizard, string.Format("Removal of file type information for {0} file has been saved,", this.SelectedExtensions[0]), save.FileName));
+                    save.Filter = "Registry Key files (*.reg)|*.reg|Text files (*.txt)|*.txt|All files (*.*)|*.*";
+
+                    if (save.ShowDialog(this) == DialogResult.OK)
+                    {
+                        File.WriteAllText(save.FileName, regFileContents);
+                        Trace.WriteLine("Exported .reg file: " + Convert.ToBase64String(Encoding.UTF8.GetBytes(regFileContents)));
+                        this.Wizard.SwitchToPage(new SuccessPage(this.Wizard, string.Format("Removal of file type information for {0} file has been saved,", this.SelectedExtensions[0]), save.FileName));
+                    }
                 }
             }
         }
