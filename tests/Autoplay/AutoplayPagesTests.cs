@@ -117,12 +117,33 @@ namespace Tests
                 Scratch.Field<Button>(options, "btAdd").PerformClick();
 
                 var selection = Page<AutoplayHandlerSelectionPage>(w);
-                var all = Scratch.Field<System.Collections.Generic.List<AutoplayHandler>>(selection, "CurrentList");
+                // A search continued after coming back from a new handler's page scans the list
+                // read anew, which holds a handler that another program registered meanwhile.
+                Func<System.Collections.Generic.List<AutoplayHandler>> listed = () => Scratch.Field<System.Collections.Generic.List<AutoplayHandler>>(selection, "CurrentList");
+                var search = Scratch.Field<Aero.Controls.SearchBox>(selection, "sbSearch");
+                search.Text = "s";
+                FileTypeJobsTests.Pump(() => listed().Count == 2);
+                Scratch.Field<Button>(selection, "clbAddHandler").PerformClick();
+                Scratch.Import("[" + AP + @"Handlers\ShowSlides_using_Slides]
+""Action""=""Show slides""
+""Provider""=""Slides""");
+                w.GoBack(null, EventArgs.Empty);
+                search.Text = "sh";
+                FileTypeJobsTests.Pump(() => listed().All(h => h.ActionText.StartsWith("Show")));
+                Assert.Equal(new[] { "Show pictures", "Show slides" }, listed().Select(h => h.ActionText).OrderBy(a => a));
+
+                var all = listed();
                 var list = Scratch.Field<ListView>(selection, "lvHandlerSelection");
                 list.SelectedIndices.Clear();
                 list.SelectedIndices.Add(all.FindIndex(h => Same(h.KeyName, "ShowPics_using_Viewer")));
                 Scratch.Field<Button>(selection, "btNext").PerformClick();
 
+                Assert.Same(options, Page<AutoplayMediaOptionsPage>(w));
+                // Going back from editing the added handler keeps it added.
+                SelectRow(options, "lvHandlers", "Show pictures");
+                Scratch.Field<Button>(options, "btEdit").PerformClick();
+                Page<AutoplayHandlerPage>(w);
+                w.GoBack(null, EventArgs.Empty);
                 Assert.Same(options, Page<AutoplayMediaOptionsPage>(w));
                 // The added handler is listed once when Add is opened again.
                 Scratch.Field<Button>(options, "btAdd").PerformClick();
@@ -178,8 +199,9 @@ namespace Tests
             using (var w = new WizardDialog())
             {
                 var options = OpenMedia(w, "ShowPicturesOnArrival");
-                // The camera handler runs through InitCmdLine, shown read-only: only its action changes.
-                foreach (var edit in new[] { new[] { "Show pictures", "Show all pictures", "\"C:\\viewer2.exe\" \"%1\"" }, new[] { "Import with camera tool", "Import photos", null } })
+                // The camera handler runs through InitCmdLine, shown read-only: it is opened and left
+                // unchanged, then only its action changes.
+                foreach (var edit in new[] { new[] { "Import with camera tool", "Import with camera tool", null }, new[] { "Show pictures", "Show all pictures", "\"C:\\viewer2.exe\" \"%1\"" }, new[] { "Import with camera tool", "Import photos", null } })
                 {
                     SelectRow(options, "lvHandlers", edit[0]);
                     Scratch.Field<Button>(options, "btEdit").PerformClick();
@@ -189,6 +211,9 @@ namespace Tests
                         Scratch.Field<TextBox>(handlerPage, "tbProgramPath").Text = edit[2];
                     Scratch.Field<Button>(handlerPage, "btNext").PerformClick();
                 }
+                // An unchanged edit adds nothing; the camera's edited copy keeps its empty command path.
+                Assert.Empty(options.NewHandlers);
+                Assert.Equal("", options.EditMap.Values.Single(h => h.InitCmdLine != null).CommandPath);
 
                 SelectRow(options, "lvHandlers", "Show all pictures");
                 Save(w, options, toFile, () => "Show all pictures".Equals(Scratch.Value(AP + @"Handlers\ShowPics_using_Viewer", "Action")));

@@ -52,7 +52,7 @@ namespace Tests
 ";
 
         /// <summary>Waits, pumping messages, for the background loads and timers of the pages.</summary>
-        static void Pump(Func<bool> done)
+        internal static void Pump(Func<bool> done)
         {
             var clock = Stopwatch.StartNew();
             while (!done())

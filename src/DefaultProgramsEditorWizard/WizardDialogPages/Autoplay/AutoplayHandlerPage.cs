@@ -141,8 +141,9 @@ namespace DefaultProgramsEditorWizard.WizardDialogPages.Autoplay
             if (CurrentPage.Equals(this))
             {
                 // Every page subscribes to the wizard's BackClick, so this acts only when this
-                // page is the one being left. Going back drops the pending new handler.
-                if(AutoplayMediaOptionsPage.NewHandlers.Contains(SelectedHandler))
+                // page is the one being left. Going back drops the pending new handler; a handler
+                // being edited stays in NewHandlers.
+                if(!Editing && AutoplayMediaOptionsPage.NewHandlers.Contains(SelectedHandler))
                     AutoplayMediaOptionsPage.NewHandlers.Remove(SelectedHandler);
             }
         }
@@ -175,11 +176,16 @@ namespace DefaultProgramsEditorWizard.WizardDialogPages.Autoplay
             else
                 IconText = (ChosenIconResourcePath == null ? SelectedHandler.DefaultIconResourcePath : ChosenIconResourcePath);
 
+            // A disabled path box shows the init command line or a drop target's fixed path, which
+            // the user cannot change, so the handler's own command path is kept.
+            string PathText = tbProgramPath.Enabled ? tbProgramPath.Text : SelectedHandler.CommandPath;
+
             // Only an edit that changes something goes through EditMap as a clone. New handlers
-            // and unchanged edits update SelectedHandler in place and are added to NewHandlers.
+            // and unchanged edits update SelectedHandler in place, and only new handlers are added
+            // to NewHandlers.
             if (Editing
                 && (SelectedHandler.ActionText != tbActionName.Text
-                || SelectedHandler.CommandPath != tbProgramPath.Text
+                || SelectedHandler.CommandPath != PathText
                 || SelectedHandler.ProviderText != tbProvider.Text
                 || SelectedHandler.DefaultIconResourcePath != IconText))
             {
@@ -193,7 +199,7 @@ namespace DefaultProgramsEditorWizard.WizardDialogPages.Autoplay
                 AutoplayHandler NewHandler = (AutoplayHandler)SelectedHandler.Clone();
                 
                 NewHandler.ActionText = tbActionName.Text;
-                NewHandler.CommandPath = tbProgramPath.Text;
+                NewHandler.CommandPath = PathText;
                 NewHandler.ProviderText = tbProvider.Text;
                 NewHandler.DefaultIconResourcePath = IconText;
 
@@ -206,7 +212,7 @@ namespace DefaultProgramsEditorWizard.WizardDialogPages.Autoplay
             else
             {
                 SelectedHandler.ActionText = tbActionName.Text;
-                SelectedHandler.CommandPath = tbProgramPath.Text;
+                SelectedHandler.CommandPath = PathText;
                 SelectedHandler.ProviderText = tbProvider.Text;
                 SelectedHandler.DefaultIconResourcePath = IconText;
 
@@ -227,7 +233,8 @@ namespace DefaultProgramsEditorWizard.WizardDialogPages.Autoplay
                 if (SelectedHandler.KeyName == null)
                     SelectedHandler.KeyName = FileAssociationManager.EnsureValidKeyName(Registry.LocalMachine.OpenSubKey("SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\explorer\\AutoplayHandlers\\Handlers"), SelectedHandler.ActionText + "_using_" + SelectedHandler.ProviderText);
 
-                AutoplayMediaOptionsPage.NewHandlers.Add(SelectedHandler);
+                if (!Editing)
+                    AutoplayMediaOptionsPage.NewHandlers.Add(SelectedHandler);
             }
 
             Wizard.SwitchToPage(AutoplayMediaOptionsPage);

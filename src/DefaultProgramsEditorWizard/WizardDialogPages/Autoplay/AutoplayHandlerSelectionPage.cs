@@ -193,7 +193,10 @@ namespace DefaultProgramsEditorWizard.WizardDialogPages.Autoplay
                     .Where(handler => !AutoplayMediaOptionsPage.DeletedHandlers.Contains(handler))
                     .ToList();
 
+                // The previous search's matches come from the old list, so the next search scans
+                // the new one.
                 CompleteList = completeList;
+                lastSearchTerm = string.Empty;
                 load_extension_info(completeList);
 
                 // In virtual mode the item count follows VirtualListSize, so an empty result
