@@ -90,7 +90,8 @@ namespace DefaultProgramsEditorWizard.WizardDialogPages
         {
             if (!Application.RenderWithVisualStyles)
             {
-                e.Graphics.DrawRectangle(new Pen(SystemColors.ControlDark, 1), 0, 0, Width - 1, Height - CancelPanel.Height - 1);
+                using (Pen Border = new Pen(SystemColors.ControlDark, 1))
+                    e.Graphics.DrawRectangle(Border, 0, 0, Width - 1, Height - CancelPanel.Height - 1);
             }
             base.OnPaint(e);
         }

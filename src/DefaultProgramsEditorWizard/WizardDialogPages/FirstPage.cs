@@ -72,7 +72,8 @@ namespace DefaultProgramsEditorWizard.WizardDialogPages
                 // Without visual styles, outline the page above the cancel panel. The -1 keeps the
                 // right and bottom edges inside the control; at 600x370 with a 45-high panel this
                 // draws 0,0 to 599,324.
-                e.Graphics.DrawRectangle(new Pen(SystemColors.ControlDark, 1), 0, 0, Width - 1, Height - CancelPanel.Height - 1);
+                using (Pen Border = new Pen(SystemColors.ControlDark, 1))
+                    e.Graphics.DrawRectangle(Border, 0, 0, Width - 1, Height - CancelPanel.Height - 1);
             }
             // Drawn before the base call, so Paint handlers draw over the outline.
             base.OnPaint(e);

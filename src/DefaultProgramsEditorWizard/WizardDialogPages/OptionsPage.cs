@@ -156,7 +156,8 @@ namespace DefaultProgramsEditorWizard.WizardDialogPages
                 // The border covers only the area above the cancel panel. The minus one is needed
                 // because DrawRectangle draws one pixel past its width and height: at 600x370 with
                 // a 45-high panel, it draws 0,0 to 599,324.
-                e.Graphics.DrawRectangle(new Pen(SystemColors.ControlDark, 1), 0, 0, this.Width - 1, this.Height - this.CancelPanel.Height - 1);
+                using (Pen Border = new Pen(SystemColors.ControlDark, 1))
+                    e.Graphics.DrawRectangle(Border, 0, 0, this.Width - 1, this.Height - this.CancelPanel.Height - 1);
             }
             base.OnPaint(e);
         }

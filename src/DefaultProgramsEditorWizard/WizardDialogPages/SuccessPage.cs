@@ -62,11 +62,16 @@ namespace DefaultProgramsEditorWizard.WizardDialogPages
         private void Wizard_DialogContentChanged(Control NowVisible)
         {
             // Runs only when this page appears with more than one page of history. It clears
-            // history, then refreshes Explorer.
+            // history, then refreshes Explorer. Once another page is shown, this one can only be
+            // gone back to, with at most one page of history before it, so it stops listening.
             if (NowVisible.Equals(this) && Wizard.History.Count > 1)
             {
                 Wizard.ClearHistory();
                 Helper.RefreshExplorer();
+            }
+            else if (!NowVisible.Equals(this))
+            {
+                Wizard.DialogContentChanged -= Wizard_DialogContentChanged;
             }
         }
         private void btClose_Click(object sender, EventArgs e)
@@ -100,7 +105,8 @@ namespace DefaultProgramsEditorWizard.WizardDialogPages
         {
             if (!Application.RenderWithVisualStyles)
             {
-                e.Graphics.DrawRectangle(new Pen(SystemColors.ControlDark, 1), 0, 0, Width - 1, Height - CancelPanel.Height - 1);
+                using (Pen Border = new Pen(SystemColors.ControlDark, 1))
+                    e.Graphics.DrawRectangle(Border, 0, 0, Width - 1, Height - CancelPanel.Height - 1);
             }
             base.OnPaint(e);
         }

@@ -129,10 +129,18 @@ namespace DefaultProgramsEditorWizard.WizardDialogPages.Autoplay
         void Wizard_DialogContentChanged(Control NowVisible)
         {
             // DialogContentChanged fires on every page switch, so focus is set only when this page
-            // is shown.
+            // is shown. Once another page is shown this one is never shown again (it is left only
+            // by Back or for the options page, which both drop it from History), so it stops
+            // listening to the wizard.
             if(NowVisible.Equals(this))
             {
                 tbActionName.Focus();
+            }
+
+            else
+            {
+                Wizard.BackClick -= Wizard_BackClick;
+                Wizard.DialogContentChanged -= Wizard_DialogContentChanged;
             }
         }
 
@@ -231,7 +239,8 @@ namespace DefaultProgramsEditorWizard.WizardDialogPages.Autoplay
                 // name. For example, "Play" and "Player" give "Play_using_Player". OpenSubKey
                 // returns null if the Handlers key is absent.
                 if (SelectedHandler.KeyName == null)
-                    SelectedHandler.KeyName = FileAssociationManager.EnsureValidKeyName(Registry.LocalMachine.OpenSubKey("SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\explorer\\AutoplayHandlers\\Handlers"), SelectedHandler.ActionText + "_using_" + SelectedHandler.ProviderText);
+                    using (RegistryKey Handlers = Registry.LocalMachine.OpenSubKey("SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\explorer\\AutoplayHandlers\\Handlers"))
+                        SelectedHandler.KeyName = FileAssociationManager.EnsureValidKeyName(Handlers, SelectedHandler.ActionText + "_using_" + SelectedHandler.ProviderText);
 
                 if (!Editing)
                     AutoplayMediaOptionsPage.NewHandlers.Add(SelectedHandler);
@@ -247,30 +256,32 @@ namespace DefaultProgramsEditorWizard.WizardDialogPages.Autoplay
 
         private void btBrowse_Click(object sender, EventArgs e)
         {
-            OpenFileDialog OpenFile = new OpenFileDialog();
-            OpenFile.AutoUpgradeEnabled = true;
-            OpenFile.CheckFileExists = true;
-            OpenFile.CheckPathExists = true;
-            OpenFile.Filter = "Programs (*.exe)|*.exe|Batch Scripts (*.bat)|*.bat|All files (*.*)|*.*";
-            OpenFile.FilterIndex = 0;
-            OpenFile.InitialDirectory = Environment.GetFolderPath(Environment.SpecialFolder.ProgramFiles);
-            OpenFile.Multiselect = false;
-            OpenFile.RestoreDirectory = false;
-            OpenFile.Title = "Open With...";
-            OpenFile.ValidateNames = true;
-
-            if (OpenFile.ShowDialog() == DialogResult.OK)
+            using (OpenFileDialog OpenFile = new OpenFileDialog())
             {
-                // The file name is quoted so paths with spaces stay one argument. With
-                // AutoAddFilePathParameter the result is like "C:\Apps\app.exe" "%1". The caret is
-                // then moved to the end.
-                tbProgramPath.Text = "\"" + OpenFile.FileName + "\"";
+                OpenFile.AutoUpgradeEnabled = true;
+                OpenFile.CheckFileExists = true;
+                OpenFile.CheckPathExists = true;
+                OpenFile.Filter = "Programs (*.exe)|*.exe|Batch Scripts (*.bat)|*.bat|All files (*.*)|*.*";
+                OpenFile.FilterIndex = 0;
+                OpenFile.InitialDirectory = Environment.GetFolderPath(Environment.SpecialFolder.ProgramFiles);
+                OpenFile.Multiselect = false;
+                OpenFile.RestoreDirectory = false;
+                OpenFile.Title = "Open With...";
+                OpenFile.ValidateNames = true;
 
-                if (Helper.AutoAddFilePathParameter)
-                    tbProgramPath.Text += " \"%1\"";
+                if (OpenFile.ShowDialog() == DialogResult.OK)
+                {
+                    // The file name is quoted so paths with spaces stay one argument. With
+                    // AutoAddFilePathParameter the result is like "C:\Apps\app.exe" "%1". The
+                    // caret is then moved to the end.
+                    tbProgramPath.Text = "\"" + OpenFile.FileName + "\"";
 
-                tbProgramPath.Focus();
-                tbProgramPath.Select(tbProgramPath.Text.Length, 0);
+                    if (Helper.AutoAddFilePathParameter)
+                        tbProgramPath.Text += " \"%1\"";
+
+                    tbProgramPath.Focus();
+                    tbProgramPath.Select(tbProgramPath.Text.Length, 0);
+                }
             }
         }
 
@@ -360,7 +371,8 @@ namespace DefaultProgramsEditorWizard.WizardDialogPages.Autoplay
             {
                 // The height excludes the cancel panel so the border stops above it, e.g. 370 - 45
                 // - 1 = 324.
-                e.Graphics.DrawRectangle(new Pen(SystemColors.ControlDark, 1f), 0, 0, Width - 1, (Height - CancelPanel.Height) - 1);
+                using (Pen Border = new Pen(SystemColors.ControlDark, 1f))
+                    e.Graphics.DrawRectangle(Border, 0, 0, Width - 1, (Height - CancelPanel.Height) - 1);
             }
 
             base.OnPaint(e);

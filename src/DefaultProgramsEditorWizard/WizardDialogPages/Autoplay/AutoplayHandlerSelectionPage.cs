@@ -146,6 +146,8 @@ namespace DefaultProgramsEditorWizard.WizardDialogPages.Autoplay
             }
             else
             {
+                // Running searches are cancelled, so none replaces the complete list afterwards.
+                current_queries.ForEach(query => query.CancelAsync());
                 load_extension_info(CompleteList);
             }
         }
@@ -229,7 +231,8 @@ namespace DefaultProgramsEditorWizard.WizardDialogPages.Autoplay
 
             //Draw a border if visualstyles are off
             if (!Application.RenderWithVisualStyles)
-                e.Graphics.DrawRectangle(new Pen(SystemColors.ControlDark), 0, 0, Width - 1, Height - CancelPanel.Height - 1);
+                using (Pen Border = new Pen(SystemColors.ControlDark))
+                    e.Graphics.DrawRectangle(Border, 0, 0, Width - 1, Height - CancelPanel.Height - 1);
 
             base.OnPaint(e);
         }

@@ -184,13 +184,18 @@ namespace DefaultProgramsEditorWizard.Wizard_Dialog_Pages.Autoplay
         /// <summary>
         /// Runs whenever the wizard shows a page. When this page appears with more than one entry
         /// in the history, the history is cleared so the finished steps can't be navigated back
-        /// into.
+        /// into. Once another page is shown, this one can only be gone back to, with at most one
+        /// entry before it, so it stops listening.
         /// </summary>
         void Wizard_DialogContentChanged(Control NowVisible)
         {
             if (NowVisible.Equals(this) && Wizard.History.Count > 1)
             {
                 Wizard.History.Clear();
+            }
+            else if (!NowVisible.Equals(this))
+            {
+                Wizard.DialogContentChanged -= Wizard_DialogContentChanged;
             }
         }
 
@@ -210,7 +215,8 @@ namespace DefaultProgramsEditorWizard.Wizard_Dialog_Pages.Autoplay
             // panel gives a 599x319 rectangle.
             if (!Application.RenderWithVisualStyles)
             {
-                e.Graphics.DrawRectangle(new Pen(SystemColors.ControlDark, 1), 0, 0, this.Width - 1, this.Height - CancelPanel.Height - 1);
+                using (Pen Border = new Pen(SystemColors.ControlDark, 1))
+                    e.Graphics.DrawRectangle(Border, 0, 0, this.Width - 1, this.Height - CancelPanel.Height - 1);
             }
 
             base.OnPaint(e);

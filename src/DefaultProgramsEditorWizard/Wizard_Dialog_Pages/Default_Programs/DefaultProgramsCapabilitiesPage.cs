@@ -420,7 +420,8 @@ namespace DefaultProgramsEditorWizard.Wizard_Dialog_Pages.Default_Programs
             {
                 // Without visual styles, a border is drawn by hand around the area above
                 // CancelPanel.
-                e.Graphics.DrawRectangle(new Pen(SystemColors.ControlDark, 1), 0, 0, Width - 1, Height - CancelPanel.Height - 1);
+                using (Pen Border = new Pen(SystemColors.ControlDark, 1))
+                    e.Graphics.DrawRectangle(Border, 0, 0, Width - 1, Height - CancelPanel.Height - 1);
             }
             base.OnPaint(e);
         }
