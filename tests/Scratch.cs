@@ -99,16 +99,17 @@ namespace Tests
 
         /// <summary>
         /// Runs answer on the next modal form that opens (a MessageBox, a file dialog, a dialog of
-        /// the program), from a timer on the UI thread. Call it before the code that shows the form.
+        /// the program), from a timer on the UI thread, or on the next one that which accepts. Call it
+        /// before the code that shows the form.
         /// </summary>
-        public static void Answer(Action<Form> answer)
+        public static void Answer(Action<Form> answer, Func<Form, bool> which = null)
         {
             foreach (Form f in Application.OpenForms)
                 handled.Add(f);
             Timer timer = new Timer { Interval = 50 };
             timer.Tick += delegate
             {
-                Form form = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Modal && f.Visible && !handled.Contains(f));
+                Form form = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Modal && f.Visible && !handled.Contains(f) && (which == null || which(f)));
                 if (form == null)
                     return;
                 timer.Stop();

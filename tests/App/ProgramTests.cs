@@ -8,6 +8,7 @@ using System.Windows.Forms;
 using Aero.Wizard;
 using DefaultProgramsEditorWizard;
 using DefaultProgramsEditorWizard.WizardDialogPages;
+using DefaultProgramsEditorWizard.WizardDialogPages.FileType;
 using FileAssociationLibrary;
 using Xunit;
 using ListView = System.Windows.Forms.ListView;
@@ -184,6 +185,16 @@ namespace Tests
             Click(page, "btRestoreBackup");
             // Each file goes back into the key its name stands for.
             Assert.True(BackupKeys.All(k => Log().Contains("reg: restore " + k + " " + Path.Combine(dir, k.Replace('\\', '_') + ".dat"))));
+
+            // A backup whose folder cannot be made is reported, not passed off as made.
+            string backups = Path.GetDirectoryName(dir);
+            Directory.Delete(backups, true);
+            File.WriteAllText(backups, "");
+            string error = null;
+            Scratch.Answer(f => { error = Scratch.Field<string>(f, "msgbox_text"); f.DialogResult = DialogResult.OK; }, f => !(f is BackupRestoreStatus));
+            Click(page, "btCreateBackup");
+            File.Delete(backups);
+            Assert.Equal("An error occurred when attempting to create the backup.", error);
         }
 
         [Fact]

@@ -41,17 +41,26 @@ namespace DefaultProgramsEditorWizard.WizardDialogPages.FileType
                     //then assigns procs[i] to the enumerator at each iteration until there are no elements left. But the
                     //variable "procs" gets re-evaluated each time we loop, so our this behavior works.
                     //
-                    foreach (Process p in procs.Where(bp => !bp.HasExited && bp.PriorityClass != ProcessPriorityClass.BelowNormal))
-                        p.PriorityClass = ProcessPriorityClass.BelowNormal;
+                    try
+                    {
+                        foreach (Process p in procs.Where(bp => !bp.HasExited && bp.PriorityClass != ProcessPriorityClass.BelowNormal))
+                            p.PriorityClass = ProcessPriorityClass.BelowNormal;
+                    }
+                    catch (InvalidOperationException)
+                    {
+                        // A process exited between its HasExited check and its priority access;
+                        // the loop condition sees it as exited.
+                    }
                     Thread.Sleep(200); //sleep for less than a second to keep slow pc's from pegging the cpu
                 } while (procs.Any(bp => !bp.HasExited));
+                procs.ForEach(p => p.Dispose());
                 return;
             };
 
             // The worker is started from Load on the UI thread, so this handler also runs there
-            // and can call Close directly. An exception thrown in DoWork also ends here, and the
-            // form closes without showing it.
-            async.RunWorkerCompleted += delegate { Close(); };
+            // and can call Close directly. An exception thrown in DoWork also ends here and is
+            // shown before the form closes.
+            async.RunWorkerCompleted += (sender, e) => WorkCompleted(e, "An error occurred when attempting to create the backup.");
             // Work starts on Load rather than in the constructor, so the form exists and is shown
             // before the worker can finish and close it.
             this.Load += BackupRestoreStatus_Load;
@@ -72,13 +81,23 @@ namespace DefaultProgramsEditorWizard.WizardDialogPages.FileType
                 }
                 return;
             };
-            async.RunWorkerCompleted += delegate { Close(); };
+            async.RunWorkerCompleted += (sender, e) => WorkCompleted(e, "An error occurred when attempting to restore the backup.");
             this.Load += BackupRestoreStatus_Load;
         }
 
         private void BackupRestoreStatus_Load(object sender, EventArgs e)
         {
             async.RunWorkerAsync();
+        }
+
+        private void WorkCompleted(RunWorkerCompletedEventArgs e, string error)
+        {
+            if (e.Error != null)
+            {
+                Trace.WriteLine("*BackupRestoreStatus Exception: " + e.Error.ToString());
+                MessageBox.Show(this, error, "Default Programs Editor", MessageBoxButtons.OK, MessageBoxIcon.Error);
+            }
+            Close();
         }
 
         protected override void Dispose(bool disposing)
