@@ -104,8 +104,12 @@ namespace Tests
         /// </summary>
         public static void Answer(Action<Form> answer, Func<Form, bool> which = null)
         {
+            // Only the forms shown now are left alone: a hidden one may be shown again, as a
+            // reused file dialog is.
+            handled.RemoveWhere(f => !f.Visible);
             foreach (Form f in Application.OpenForms)
-                handled.Add(f);
+                if (f.Visible)
+                    handled.Add(f);
             Timer timer = new Timer { Interval = 50 };
             timer.Tick += delegate
             {

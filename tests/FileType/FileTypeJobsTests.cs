@@ -321,8 +321,9 @@ namespace Tests
         [Fact]
         public void AddsAndRemovesOpenWithPrograms()
         {
-            string tool = Path.Combine(Path.GetTempPath(), "newtool.exe");
+            string tool = Path.Combine(Path.GetTempPath(), "newtool.exe"), other = Path.Combine(Path.GetTempPath(), "othertool.exe");
             File.WriteAllText(tool, "");
+            File.WriteAllText(other, "");
             using (var w = new WizardDialog())
             {
                 Click(Find(w, "clbOpenWith", "abc", ".abc"), "btNext");
@@ -335,12 +336,19 @@ namespace Tests
                 Scratch.AnswerFile(tool);
                 Click(openWith, "btAdd");
                 Assert.Single(list.Items);
+                // A program added and then deleted again is not written.
+                Scratch.AnswerFile(other);
+                Click(openWith, "btAdd");
+                list.Items.Cast<ListViewItem>().Single(i => i.Text == "othertool").Selected = true;
+                Click(openWith, "btDelete");
 
                 Save(openWith, "sbSave", false, () => Scratch.Exists(Classes + @".abc\OpenWithList\newtool.exe"));
                 Assert.False(Scratch.Exists(Classes + @".abc\OpenWithList\abcview.exe"));
+                Assert.False(Scratch.Exists(Classes + @".abc\OpenWithList\othertool.exe"));
                 Page<SuccessPage>(w);
             }
             File.Delete(tool);
+            File.Delete(other);
         }
 
         [Theory, InlineData(false), InlineData(true)]

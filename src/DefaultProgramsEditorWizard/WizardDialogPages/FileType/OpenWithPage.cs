@@ -119,7 +119,11 @@ namespace DefaultProgramsEditorWizard.WizardDialogPages.FileType
                     item.ImageIndex = lvOpenWithApplications.Items.Count;
                     lvOpenWithApplications.Items.Add(item);
 
-                    lvOpenWithApplications.SmallImageList.Images.Add(SafeExtractAssociatedIcon(path));
+                    // The image list keeps a copy, so the extracted icon is released here.
+                    using (Icon icon = SafeExtractAssociatedIcon(path))
+                    {
+                        lvOpenWithApplications.SmallImageList.Images.Add(icon);
+                    }
                 }
             }
 
@@ -403,10 +407,12 @@ namespace DefaultProgramsEditorWizard.WizardDialogPages.FileType
                 ApplicationInfo ApplicationToRemove = lvOpenWithApplications.Items[lvOpenWithApplications.SelectedIndices[0]].Tag as ApplicationInfo;
 
                 // One row stands for every entry with the same cleaned exe path, so all of those
-                // entries are queued for deletion.
+                // entries are queued for deletion, and pending additions of it are dropped.
                 DeletedApplications.AddRange(OpenWithApplications
                     .Where(App => string.Equals(FileAssociationManager.CleanExePath(ApplicationToRemove.OpenWithVerb.GetShellCommandPath()),
                     FileAssociationManager.CleanExePath(App.OpenWithVerb.GetShellCommandPath()), StringComparison.OrdinalIgnoreCase)));
+                NewApplications.RemoveAll(App => string.Equals(FileAssociationManager.CleanExePath(ApplicationToRemove.OpenWithVerb.GetShellCommandPath()),
+                    FileAssociationManager.CleanExePath(App.OpenWithVerb.GetShellCommandPath()), StringComparison.OrdinalIgnoreCase));
 
                 int PreviousSelectedIndex = lvOpenWithApplications.SelectedIndices[0];
                 lvOpenWithApplications.Items.RemoveAt(PreviousSelectedIndex);
