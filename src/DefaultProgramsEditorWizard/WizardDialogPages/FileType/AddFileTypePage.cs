@@ -141,17 +141,19 @@ namespace DefaultProgramsEditorWizard.WizardDialogPages.FileType
             AssocManager.CreateProgID(progID, ref export);
             AssocManager.ChangeProgID(SelectedExtension, RegistryLocation.User, progID, ref export);
             //
-            SaveFileDialog sfd = new SaveFileDialog();
-            sfd.Filter = "Registry Key files (*.reg)|*.reg|Text files (*.txt)|*.txt|All files (*.*)|*.*";
-            // If the dialog is cancelled, the built text is dropped, nothing is written and the
-            // page stays open.
-            if (sfd.ShowDialog(this) == DialogResult.OK)
+            using (SaveFileDialog sfd = new SaveFileDialog())
             {
-                File.WriteAllText(sfd.FileName, export);
-                Trace.WriteLine("Exported .reg file: " + Convert.ToBase64String(Encoding.UTF8.GetBytes(export)));
-                Wizard.SwitchToPage(new SuccessPage(Wizard,
-                    $"The creation of \"{progID}\" and its association with \"{SelectedExtension.Extension}\" files has been saved,",
-                    sfd.FileName));
+                sfd.Filter = "Registry Key files (*.reg)|*.reg|Text files (*.txt)|*.txt|All files (*.*)|*.*";
+                // If the dialog is cancelled, the built text is dropped, nothing is written and the
+                // page stays open.
+                if (sfd.ShowDialog(this) == DialogResult.OK)
+                {
+                    File.WriteAllText(sfd.FileName, export);
+                    Trace.WriteLine("Exported .reg file: " + Convert.ToBase64String(Encoding.UTF8.GetBytes(export)));
+                    Wizard.SwitchToPage(new SuccessPage(Wizard,
+                        $"The creation of \"{progID}\" and its association with \"{SelectedExtension.Extension}\" files has been saved,",
+                        sfd.FileName));
+                }
             }
         }
         #endregion //action helpers

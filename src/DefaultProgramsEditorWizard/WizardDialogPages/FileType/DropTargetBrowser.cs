@@ -76,10 +76,15 @@ namespace DefaultProgramsEditorWizard.WizardDialogPages.FileType
                     LoadListContent(DropTargets);
                 });
             };
-            CLSIDObjects.RunWorkerCompleted += delegate
+            CLSIDObjects.RunWorkerCompleted += (sender, e) =>
             {
                 // The marquee runs only while the objects load.
                 pbActivity.Style = ProgressBarStyle.Continuous;
+                if (e.Error != null)
+                {
+                    System.Diagnostics.Trace.WriteLine("*DropTargetBrowser Exception: " + e.Error.ToString());
+                    MessageBox.Show(this, "An error occurred when attempting to read the registered objects.", "Default Programs Editor", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                }
             };
             // Started once the dialog has a window, because the worker ends with BeginInvoke,
             // which throws before the handle exists.

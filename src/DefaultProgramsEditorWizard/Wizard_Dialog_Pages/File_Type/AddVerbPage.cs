@@ -106,6 +106,8 @@ namespace DefaultProgramsEditorWizard.Wizard_Dialog_Pages.File_Type
             NewlyCreatedVerb.KeyName = FileAssociationManager.EnsureValidKeyName(NewlyCreatedVerb.Location, Regex.Replace(NewlyCreatedVerb.GetShellDisplayText(), "[^A-Z0-9]*", "", RegexOptions.IgnoreCase));
             ContextMenuPage.NewVerbs.Add(NewlyCreatedVerb);
 
+            // Next leaves this page for good, as Back does.
+            Wizard.BackClick -= Wizard_BackClick;
             Wizard.SwitchToPage(ContextMenuPage);
         }
 
@@ -292,6 +294,11 @@ namespace DefaultProgramsEditorWizard.Wizard_Dialog_Pages.File_Type
             {
                 ContextMenuPage.NewVerbs.Remove(NewlyCreatedVerb);
             }
+            // Back and Cancel leave this page for good.
+            if (CurrentPage.Equals(this))
+            {
+                Wizard.BackClick -= Wizard_BackClick;
+            }
         }
 
         private void btCancel_Click(object sender, EventArgs e)
@@ -311,7 +318,10 @@ namespace DefaultProgramsEditorWizard.Wizard_Dialog_Pages.File_Type
             {
                 // Without visual styles, a 1 px border is drawn around the area above the button
                 // panel; the -1 keeps the right and bottom edges inside the control.
-                e.Graphics.DrawRectangle(new Pen(SystemColors.ControlDark, 1), 0, 0, Width - 1, Height - CancelPanel.Height - 1);
+                using (Pen pen = new Pen(SystemColors.ControlDark, 1))
+                {
+                    e.Graphics.DrawRectangle(pen, 0, 0, Width - 1, Height - CancelPanel.Height - 1);
+                }
             }
             base.OnPaint(e);
         }
