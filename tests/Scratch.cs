@@ -99,7 +99,7 @@ namespace Tests
 
         /// <summary>
         /// Runs answer on the next modal form that opens (a MessageBox, a file dialog, a dialog of
-        /// the program), from a timer on the UI thread, or on the next one that which accepts. Call it
+        /// the program), or the next that which accepts, from a timer on the UI thread. Call it
         /// before the code that shows the form.
         /// </summary>
         public static void Answer(Action<Form> answer, Func<Form, bool> which = null)
