@@ -46,10 +46,11 @@ namespace DefaultProgramsEditorWizard.WizardDialogPages.FileType
                         foreach (Process p in procs.Where(bp => !bp.HasExited && bp.PriorityClass != ProcessPriorityClass.BelowNormal))
                             p.PriorityClass = ProcessPriorityClass.BelowNormal;
                     }
-                    catch (InvalidOperationException)
+                    catch (Exception ex) when (ex is InvalidOperationException || ex is Win32Exception)
                     {
-                        // A process exited between its HasExited check and its priority access;
-                        // the loop condition sees it as exited.
+                        // A process exited between its HasExited check and its priority access
+                        // (Mono reports this as a Win32Exception); the loop condition sees it as
+                        // exited.
                     }
                     Thread.Sleep(200); //sleep for less than a second to keep slow pc's from pegging the cpu
                 } while (procs.Any(bp => !bp.HasExited));
