@@ -408,11 +408,10 @@ namespace DefaultProgramsEditorWizard.WizardDialogPages.FileType
 
                 // One row stands for every entry with the same cleaned exe path, so all of those
                 // entries are queued for deletion, and pending additions of it are dropped.
-                DeletedApplications.AddRange(OpenWithApplications
-                    .Where(App => string.Equals(FileAssociationManager.CleanExePath(ApplicationToRemove.OpenWithVerb.GetShellCommandPath()),
-                    FileAssociationManager.CleanExePath(App.OpenWithVerb.GetShellCommandPath()), StringComparison.OrdinalIgnoreCase)));
-                NewApplications.RemoveAll(App => string.Equals(FileAssociationManager.CleanExePath(ApplicationToRemove.OpenWithVerb.GetShellCommandPath()),
-                    FileAssociationManager.CleanExePath(App.OpenWithVerb.GetShellCommandPath()), StringComparison.OrdinalIgnoreCase));
+                bool SameProgram(ApplicationInfo App) => string.Equals(FileAssociationManager.CleanExePath(ApplicationToRemove.OpenWithVerb.GetShellCommandPath()),
+                    FileAssociationManager.CleanExePath(App.OpenWithVerb.GetShellCommandPath()), StringComparison.OrdinalIgnoreCase);
+                DeletedApplications.AddRange(OpenWithApplications.Where(SameProgram));
+                NewApplications.RemoveAll(SameProgram);
 
                 int PreviousSelectedIndex = lvOpenWithApplications.SelectedIndices[0];
                 lvOpenWithApplications.Items.RemoveAt(PreviousSelectedIndex);
