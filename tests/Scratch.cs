@@ -1,10 +1,12 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.Linq;
 using System.Reflection;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using Microsoft.Win32;
+using Xunit;
 
 namespace Tests
 {
@@ -132,6 +134,18 @@ namespace Tests
             Find<ComboBox>(f, c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = path;
             Find<Button>(f, b => b.Text == "Save" || b.Text == "Open").PerformClick();
         });
+
+        /// <summary>Waits, pumping messages, for the background loads and timers of the pages.</summary>
+        public static void Pump(Func<bool> done)
+        {
+            var clock = Stopwatch.StartNew();
+            while (!done())
+            {
+                Assert.True(clock.ElapsedMilliseconds < 15000, "timed out waiting");
+                Application.DoEvents();
+                System.Threading.Thread.Sleep(10);
+            }
+        }
 
         public static T Find<T>(Control parent, Func<T, bool> match) where T : Control
         {

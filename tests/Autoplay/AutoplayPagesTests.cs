@@ -122,14 +122,14 @@ namespace Tests
                 Func<System.Collections.Generic.List<AutoplayHandler>> listed = () => Scratch.Field<System.Collections.Generic.List<AutoplayHandler>>(selection, "CurrentList");
                 var search = Scratch.Field<Aero.Controls.SearchBox>(selection, "sbSearch");
                 search.Text = "s";
-                FileTypeJobsTests.Pump(() => listed().Count == 2);
+                Scratch.Pump(() => listed().Count == 2);
                 Scratch.Field<Button>(selection, "clbAddHandler").PerformClick();
                 Scratch.Import("[" + AP + @"Handlers\ShowSlides_using_Slides]
 ""Action""=""Show slides""
 ""Provider""=""Slides""");
                 w.GoBack(null, EventArgs.Empty);
                 search.Text = "sh";
-                FileTypeJobsTests.Pump(() => listed().All(h => h.ActionText.StartsWith("Show")));
+                Scratch.Pump(() => listed().All(h => h.ActionText.StartsWith("Show")));
                 Assert.Equal(new[] { "Show pictures", "Show slides" }, listed().Select(h => h.ActionText).OrderBy(a => a));
 
                 var all = listed();

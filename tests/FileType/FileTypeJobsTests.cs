@@ -1,8 +1,6 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Threading;
 using System.Windows.Forms;
 using Aero.Wizard;
 using DefaultProgramsEditorWizard.WizardDialogPages;
@@ -51,23 +49,11 @@ namespace Tests
 @=""Sample Execute Handler""
 ";
 
-        /// <summary>Waits, pumping messages, for the background loads and timers of the pages.</summary>
-        internal static void Pump(Func<bool> done)
-        {
-            var clock = Stopwatch.StartNew();
-            while (!done())
-            {
-                Assert.True(clock.ElapsedMilliseconds < 15000, "timed out waiting");
-                Application.DoEvents();
-                Thread.Sleep(10);
-            }
-        }
-
         /// <summary>The page the wizard shows now.</summary>
         static T Page<T>(WizardDialog w) where T : Control
         {
             T page = null;
-            Pump(() => (page = Scratch.Find<T>(w, p => p.Visible)) != null);
+            Scratch.Pump(() => (page = Scratch.Find<T>(w, p => p.Visible)) != null);
             return page;
         }
 
@@ -100,7 +86,7 @@ namespace Tests
             Page<FirstPage>(w).clbFileTypeSettings.PerformClick();
             Scratch.Field<Button>(Page<FileTypeFirstPage>(w), task).PerformClick();
             var selection = Page<ExtensionSelectionPage>(w);
-            Pump(() => Scratch.Field<ListView>(selection, "lvExtensions").VirtualListSize > 1);
+            Scratch.Pump(() => Scratch.Field<ListView>(selection, "lvExtensions").VirtualListSize > 1);
             return Search(selection, query, expected);
         }
 
@@ -108,7 +94,7 @@ namespace Tests
         {
             var list = Scratch.Field<ListView>(selection, "lvExtensions");
             Scratch.Field<Aero.Controls.SearchBox>(selection, "sbSearch").Text = query;
-            Pump(() => Listed(list)?.SequenceEqual(expected) == true && list.SelectedIndices.Count == Math.Min(1, expected.Length));
+            Scratch.Pump(() => Listed(list)?.SequenceEqual(expected) == true && list.SelectedIndices.Count == Math.Min(1, expected.Length));
             return selection;
         }
 
@@ -125,7 +111,7 @@ namespace Tests
         {
             var list = Scratch.Field<ListView>(page, "lvContextMenu");
             list.Items.Cast<ListViewItem>().Single(i => i.Tag == verb).Selected = true;
-            Pump(() => Scratch.Field<Button>(page, "btDelete").Enabled);
+            Scratch.Pump(() => Scratch.Field<Button>(page, "btDelete").Enabled);
         }
 
         /// <summary>
@@ -247,7 +233,7 @@ namespace Tests
         static void Pick(Form browser, string list, string clsid)
         {
             var objects = Scratch.Field<ListView>(browser, list);
-            Pump(() => objects.Items.Cast<ListViewItem>().Any(i => i.SubItems[1].Text == clsid));
+            Scratch.Pump(() => objects.Items.Cast<ListViewItem>().Any(i => i.SubItems[1].Text == clsid));
             objects.Items.Cast<ListViewItem>().First(i => i.SubItems[1].Text == clsid).Selected = true;
             Click(browser, "btNext");
         }
@@ -288,11 +274,11 @@ namespace Tests
                 Click(Find(w, "clbFileType", "abc", ".abc"), "btNext");
                 var change = Page<ChangeFileTypePage>(w);
                 var types = Scratch.Field<ListView>(change, "lvFileTypes");
-                Pump(() => types.VirtualListSize > 1);
+                Scratch.Pump(() => types.VirtualListSize > 1);
                 // Applications is a container of the classes root, not a file type.
                 Assert.Equal(new[] { "abcfile", "xyzfile" }, Scratch.Field<System.Collections.Generic.List<ProgID>>(change, "CurrentList").Select(p => p.KeyName));
                 Scratch.Field<Aero.Controls.SearchBox>(change, "sbSearch").Text = "xyzfile";
-                Pump(() => types.VirtualListSize == 1 && Scratch.Field<ProgID>(change, "ReplacementProgID")?.KeyName == "xyzfile");
+                Scratch.Pump(() => types.VirtualListSize == 1 && Scratch.Field<ProgID>(change, "ReplacementProgID")?.KeyName == "xyzfile");
 
                 Save(change, "sbSave", toFile, () => "xyzfile".Equals(Scratch.Value(Classes + ".abc", "")));
                 Page<SuccessPage>(w);
@@ -329,7 +315,7 @@ namespace Tests
                 Click(Find(w, "clbOpenWith", "abc", ".abc"), "btNext");
                 var openWith = Page<OpenWithPage>(w);
                 var list = Scratch.Field<ListView>(openWith, "lvOpenWithApplications");
-                Pump(() => list.Items.Count == 1);
+                Scratch.Pump(() => list.Items.Count == 1);
 
                 list.Items[0].Selected = true;
                 Click(openWith, "btDelete");
