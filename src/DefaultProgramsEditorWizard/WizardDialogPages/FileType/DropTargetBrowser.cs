@@ -101,30 +101,34 @@ namespace DefaultProgramsEditorWizard.WizardDialogPages.FileType
                 return;
             }
 
-            // Perform search
+            // Perform search. The text is read here, on the UI thread.
+            string Query = sbSearch.Text;
             var Search = new BackgroundWorker();
             Search.DoWork += delegate
             {
-                // if "sbSearch.Text" is started with the content of "LastSearchQuery"
+                // if "Query" is started with the content of "LastSearchQuery"
                 // the next search content will have less items, so we don't 
                 // have to search through all items from the BIG set, use 
                 // "LastSearchSet" instead
-                IEnumerable<DropTargetInfo> SP_Drop_Target = LastSearchQuery != string.Empty && sbSearch.Text.StartsWith(LastSearchQuery)
+                IEnumerable<DropTargetInfo> SP_Drop_Target = LastSearchQuery != string.Empty && Query.StartsWith(LastSearchQuery)
                     ? LastSearchSet
                     : DropTargets;
 
                 // Where is lazy, so this filter runs when LoadListContent enumerates it on the UI
                 // thread. A match is a case-sensitive CLSID prefix or a name containing the text
                 // in any case.
-                LastSearchSet = SP_Drop_Target.
-                    Where(DT => DT.CLSID.StartsWith(sbSearch.Text) ||
-                    DT.FriendlyTargetName.IndexOf(sbSearch.Text, 0, StringComparison.OrdinalIgnoreCase) > -1);
+                IEnumerable<DropTargetInfo> Result = SP_Drop_Target.
+                    Where(DT => DT.CLSID.StartsWith(Query) ||
+                    DT.FriendlyTargetName.IndexOf(Query, 0, StringComparison.OrdinalIgnoreCase) > -1);
 
-                LastSearchQuery = sbSearch.Text;
-
-                // Load it to list on UI thread
+                // Load it to list on UI thread, which also keeps the last query and its result.
+                // A search whose text the box no longer holds is dropped.
                 lvCLSIDObjects.BeginInvoke((MethodInvoker)delegate
                 {
+                    if (Query != sbSearch.Text)
+                        return;
+                    LastSearchSet = Result;
+                    LastSearchQuery = Query;
                     LoadListContent(LastSearchSet);
                 });
             };
