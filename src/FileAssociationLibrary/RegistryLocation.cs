@@ -73,21 +73,6 @@ namespace FileAssociationLibrary
 		/// <summary>
 		/// Both System and User app data
 		/// </summary>
-		BothSystemAndUser,
-
-		/// <summary>
-		/// The name AddVerbPage uses for UserExtension
-		/// </summary>
-		HKCU_Extension_Verb = UserExtension,
-
-		/// <summary>
-		/// The name AddVerbPage uses for UserBaseClass
-		/// </summary>
-		HKCU_BaseClass_Verb = UserBaseClass,
-
-		/// <summary>
-		/// The name AddVerbPage uses for UserProgID
-		/// </summary>
-		HKCU_Type_Verb = UserProgID
+		BothSystemAndUser
 	}
 }

@@ -201,7 +201,7 @@ namespace Tests
             Verb verb = new Verb()
             {
                 KeyName = "open",
-                Location = RegistryLocation.HKCU_Extension_Verb,
+                Location = RegistryLocation.UserExtension,
                 DefaultValue = "Open",
                 DropTarget = new DropTargetInfo(null, "{D1}"),
                 DelegateExecute = new DelegateExecuteInfo(null, "{DE}"),

@@ -120,19 +120,19 @@ namespace Tests
                 Verb convert = new Verb()
                 {
                     DefaultValue = "Con&vert",
-                    Location = RegistryLocation.HKCU_Extension_Verb,
+                    Location = RegistryLocation.UserExtension,
                     Command = "\"C:\\Apps\\conv.exe\" \"%1\"",
                     DDE = new DDEInfo("[conv(\"%1\")]", "conv", null)
                 };
                 convert.KeyName = FileAssociationManager.EnsureValidKeyName(convert.Location, "Convert");
                 create(ext, convert);
-                create(ext, new Verb() { KeyName = "send", Location = RegistryLocation.HKCU_Type_Verb, DelegateExecute = new DelegateExecuteInfo(null, "{DE}") });
+                create(ext, new Verb() { KeyName = "send", Location = RegistryLocation.UserProgID, DelegateExecute = new DelegateExecuteInfo(null, "{DE}") });
                 delete(ext, ext.ContextMenuVerbs.Verbs.Single(v => v.KeyName == "open"));
                 // A new command takes the key name of a deleted one, and one already used gets a counter.
-                create(ext, new Verb() { KeyName = "open", Location = RegistryLocation.HKCU_Type_Verb, Command = "edit.exe %1" });
-                create(ext, new Verb() { KeyName = "send", Location = RegistryLocation.HKCU_Type_Verb, Command = "mail.exe %1" });
+                create(ext, new Verb() { KeyName = "open", Location = RegistryLocation.UserProgID, Command = "edit.exe %1" });
+                create(ext, new Verb() { KeyName = "send", Location = RegistryLocation.UserProgID, Command = "mail.exe %1" });
                 // An extension without a file type takes a file-type command at its own scope.
-                create(manager.GetExtensionInfo(".nop"), new Verb() { KeyName = "open", Location = RegistryLocation.HKCU_Type_Verb, Command = "nop.exe %1" });
+                create(manager.GetExtensionInfo(".nop"), new Verb() { KeyName = "open", Location = RegistryLocation.UserProgID, Command = "nop.exe %1" });
             };
 
             BothForms(seed,

@@ -96,7 +96,7 @@ namespace DefaultProgramsEditorWizard.Wizard_Dialog_Pages.File_Type
             NewlyCreatedVerb.DefaultValue = tbVerbLabel.Text;
             // Extension scope maps to the extension key and "all extensions" to the base class.
             // Anything else, including the default file-type choice, maps to the type key.
-            NewlyCreatedVerb.Location = rbAddToExtension.Checked ? RegistryLocation.HKCU_Extension_Verb : rbAddToBaseClass.Checked ? RegistryLocation.HKCU_BaseClass_Verb : RegistryLocation.HKCU_Type_Verb;
+            NewlyCreatedVerb.Location = rbAddToExtension.Checked ? RegistryLocation.UserExtension : rbAddToBaseClass.Checked ? RegistryLocation.UserBaseClass : RegistryLocation.UserProgID;
             // Only the member for the checked command type is filled; the other two are set to
             // null, so at most one of Command, DropTarget and DelegateExecute is set.
             NewlyCreatedVerb.Command = rbUseCommand.Checked ? tbProgramPath.Text : null;
