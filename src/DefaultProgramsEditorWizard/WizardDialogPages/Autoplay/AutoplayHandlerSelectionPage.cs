@@ -46,7 +46,7 @@ namespace DefaultProgramsEditorWizard.WizardDialogPages.Autoplay
         private void SearchTextBox_KeyDown(object sender, KeyEventArgs e)
         {
             //if Enter key is pressed and Next button is enabled, perform the click
-            if (e.KeyValue == 13 && btNext.Enabled)
+            if (e.KeyValue == (int)Keys.Enter && btNext.Enabled)
                 btNext.PerformClick();
         }
 

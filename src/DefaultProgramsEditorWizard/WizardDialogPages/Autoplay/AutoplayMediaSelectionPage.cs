@@ -78,8 +78,7 @@ namespace DefaultProgramsEditorWizard.WizardDialogPages.Autoplay
 
         void lvMediaSelection_KeyDown(object sender, KeyEventArgs e)
         {
-            // Key value 13 is Enter.
-            if (e.KeyValue == 13)
+            if (e.KeyValue == (int)Keys.Enter)
                 btNext.PerformClick();
         }
 

@@ -214,7 +214,7 @@ namespace DefaultProgramsEditorWizard.WizardDialogPages.DefaultPrograms
 
         private void lvPrograms_KeyDown(object sender, KeyEventArgs e)
         {
-            if(e.KeyValue == 13)
+            if(e.KeyValue == (int)Keys.Enter)
             {
                 btNext.PerformClick();
             }

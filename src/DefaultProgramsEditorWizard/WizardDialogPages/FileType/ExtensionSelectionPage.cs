@@ -133,9 +133,9 @@ namespace DefaultProgramsEditorWizard.WizardDialogPages.FileType
 
         private void SearchTextBox_KeyDown(object sender, System.Windows.Forms.KeyEventArgs e)
         {
-            // Key value 13 is Enter. On the delete page it deletes, otherwise it moves to the next
+            // Enter: on the delete page it deletes, otherwise it moves to the next
             // page.
-            if (e.KeyValue == 13)
+            if (e.KeyValue == (int)Keys.Enter)
             {
                 if (isDeleteExtensionPage)
                 {
@@ -246,7 +246,7 @@ namespace DefaultProgramsEditorWizard.WizardDialogPages.FileType
 
         private void lvExtensions_KeyDown(object sender, KeyEventArgs e)
         {
-            if (e.KeyValue == 13)
+            if (e.KeyValue == (int)Keys.Enter)
             {
                 if (isDeleteExtensionPage)
                 {
