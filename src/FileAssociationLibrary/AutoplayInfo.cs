@@ -28,8 +28,7 @@
                         /// </summary>
                         public string Name {
                             get {
-                                string dirtyname = KeyName;
-                                switch (dirtyname) {
+                                switch (KeyName) {
                                     case "HandleCDBurningOnArrival": {
                                             return
                                                 "Blank CD";
@@ -200,7 +199,7 @@
                                                         Registry.CurrentUser.OpenSubKey(@"software\classes").TryOpenSubKey(InvokeProgIDName)));
                                     // InvokeVerbName is matched ignoring case. If no verb matches,
                                     // string.Empty is cached so the lookup runs only once.
-                                    Verb foundverb = merged != null && merged.Verbs.Count() > 0 ?
+                                    Verb foundverb = merged != null && merged.Verbs.Count > 0 ?
                                         merged.Verbs.Find(verb => string.Equals(verb.KeyName, InvokeVerbName, System.StringComparison.InvariantCultureIgnoreCase)) : null;
                                     if (foundverb != null) {
                                         _commandpath = foundverb.Command;

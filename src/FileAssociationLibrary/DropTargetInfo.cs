@@ -53,8 +53,7 @@ namespace FileAssociationLibrary
                     }
                     else
                     {
-                        string lss = CLSIDsubkey.TryOpenSubKey("LocalServer32").TryGetValue(string.Empty);
-                        _targetobjectpath = lss;
+                        _targetobjectpath = CLSIDsubkey.TryOpenSubKey("LocalServer32").TryGetValue(string.Empty);
                     }
 
                 }

@@ -45,9 +45,7 @@
 
                         public object Clone() {
                             VerbList returnedclone = this.MemberwiseClone() as VerbList;
-                            Verb[] newverb = new Verb[this.Verbs.Count];
-                            this.Verbs.CopyTo(newverb);
-                            returnedclone.Verbs = new List<Verb>(newverb);
+                            returnedclone.Verbs = new List<Verb>(this.Verbs);
                             return returnedclone;
                         }
 

@@ -59,7 +59,7 @@ namespace DefaultProgramsEditorWizard.WizardDialogPages
                     // Only folders named like those btCreateBackup makes are listed. Fourteen
                     // digits with an out-of-range field, such as month 13, make the DateTime
                     // constructor throw.
-                    if (Regex.IsMatch(directory, @"^[0-9]{14}$") == true)
+                    if (Regex.IsMatch(directory, @"^[0-9]{14}$"))
                     {
                         // Digits split 4-2-2-2-2-2 into year, month, day, hour, minute and second,
                         // then are shown in the current culture's format.

@@ -160,7 +160,7 @@ namespace DefaultProgramsEditorWizard.WizardDialogPages.FileType
 			{
 				progID.KeyName,
 				FileAssociationManager.GetTypeDescriptionView(progID).Description,
-				string.Join(", ", AllExtensions.Where<ExtensionInfo>(Ext => string.Equals(Ext.ProgID.KeyName, progID.KeyName, StringComparison.OrdinalIgnoreCase)).Select(Ext => Ext.Extension).ToArray())
+				string.Join(", ", AllExtensions.Where(Ext => string.Equals(Ext.ProgID.KeyName, progID.KeyName, StringComparison.OrdinalIgnoreCase)).Select(Ext => Ext.Extension).ToArray())
 			};
 		}
 
@@ -173,7 +173,7 @@ namespace DefaultProgramsEditorWizard.WizardDialogPages.FileType
 
 			// Duplicates are removed using ProgIDComparer. The result is sorted by key name, and
 			// the selected row index maps directly to CurrentList.
-			CurrentList = info.Distinct<ProgID>(new Helper.ProgIDComparer()).ToList<ProgID>();
+			CurrentList = info.Distinct(new Helper.ProgIDComparer()).ToList();
 			CurrentList.Sort(delegate(ProgID a, ProgID b)
 			{
 				return String.Compare(a.KeyName, b.KeyName);
@@ -220,16 +220,14 @@ namespace DefaultProgramsEditorWizard.WizardDialogPages.FileType
 				// example, "txt" and ".txt" both match ".txt".
 				Func<ProgID, bool> Match = (progID => progID.KeyName.IndexOf(CleanQuery, StringComparison.OrdinalIgnoreCase) > -1 ||
 					FileAssociationManager.GetTypeDescriptionView(progID).Description.IndexOf(CleanQuery, StringComparison.OrdinalIgnoreCase) > -1 ||
-					AllExtensions.Any<ExtensionInfo>(Ext => string.Equals(Ext.ProgID.KeyName, progID.KeyName, StringComparison.OrdinalIgnoreCase) &&
+					AllExtensions.Any(Ext => string.Equals(Ext.ProgID.KeyName, progID.KeyName, StringComparison.OrdinalIgnoreCase) &&
 						(Ext.Extension.StartsWith("." + CleanQuery, StringComparison.OrdinalIgnoreCase) || Ext.Extension.StartsWith(CleanQuery, StringComparison.OrdinalIgnoreCase))));
 
 				// When the new query extends the previous one (for example "pn" after "p"), only
 				// the previous matches are searched again. Every test in Match can only get
 				// stricter as the query grows, so nothing outside that subset can match.
-				List<ProgID> Result = (LastSearchQuery.Length > 0 && CleanQuery.StartsWith(LastSearchQuery) ? LastSearchSubset : CompleteList).Where(progID =>
-					!FilterTask.CancellationPending && Match(progID)).ToList<ProgID>();
-
-				args.Result = Result;
+				args.Result = (LastSearchQuery.Length > 0 && CleanQuery.StartsWith(LastSearchQuery) ? LastSearchSubset : CompleteList).Where(progID =>
+					!FilterTask.CancellationPending && Match(progID)).ToList();
 			};
 
 
@@ -322,8 +320,7 @@ namespace DefaultProgramsEditorWizard.WizardDialogPages.FileType
 			using (SaveFileDialog saveDialog = new SaveFileDialog())
 			{
 				saveDialog.Filter = "Registry Key files (*.reg)|*.reg|Text files (*.txt)|*.txt|All files (*.*)|*.*";
-				DialogResult saveResult = saveDialog.ShowDialog(this);
-				if (saveResult == DialogResult.OK)
+				if (saveDialog.ShowDialog(this) == DialogResult.OK)
 				{
 					File.WriteAllText(saveDialog.FileName, RegFileContent);
 					// Base64 keeps the multi-line content on a single trace line.

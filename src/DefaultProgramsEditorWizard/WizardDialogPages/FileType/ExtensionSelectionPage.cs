@@ -169,11 +169,8 @@ namespace DefaultProgramsEditorWizard.WizardDialogPages.FileType
                 {
                     Console.WriteLine("started...");
 
-                    int delayMS = 10;
-                    delayMS = LastSearchSubset != null && LastSearchSubset.Count < 50 ? 10 : 10;
-
                     // This replaces the 2000 ms interval set at construction before every start.
-                    delay.Interval = delayMS;
+                    delay.Interval = 10;
                     delay.Start();
                 }
                 catch (NullReferenceException NR)
