@@ -9,7 +9,7 @@
                     /// </summary>
                     public class ExtensionInfo : System.IComparable<ExtensionInfo> {
                         public RegistryLocation Location;
-                        private string _percievedType;
+                        private string _perceivedType;
                         private FileTypeDescription _descriptioninfo;
                         private VerbList _shellexverbview;
                         private VerbList _verbview;
@@ -24,16 +24,16 @@
                             get {
                                 // A missing perceived type is stored as string.Empty rather than
                                 // null, so GetPerceivedType runs at most once per instance.
-                                if (_percievedType == null) {
-                                    _percievedType = FileAssociationManager.GetPerceivedType(this.Extension);
-                                    if (_percievedType == null) {
-                                        _percievedType = string.Empty;
+                                if (_perceivedType == null) {
+                                    _perceivedType = FileAssociationManager.GetPerceivedType(this.Extension);
+                                    if (_perceivedType == null) {
+                                        _perceivedType = string.Empty;
                                     }
                                 }
 
-                                return _percievedType;
+                                return _perceivedType;
                             }
-                            set => _percievedType = value;
+                            set => _perceivedType = value;
                         }
 
                         public FileTypeDescription DescriptionInfo {

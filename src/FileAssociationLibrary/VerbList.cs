@@ -52,7 +52,7 @@
                         /// <summary>
                         /// Matches key names case-insensitively with the invariant culture.
                         /// </summary>
-                        internal bool VerbExists(string p) => Verbs.Any(verb => string.Equals(verb.KeyName, p, System.StringComparison.InvariantCultureIgnoreCase));
+                        internal bool VerbExists(string keyName) => Verbs.Any(verb => string.Equals(verb.KeyName, keyName, System.StringComparison.InvariantCultureIgnoreCase));
 
                         public override string ToString() => $"{this.DefaultVerbKeyName}, {Verbs.Count} verbs";
                     }

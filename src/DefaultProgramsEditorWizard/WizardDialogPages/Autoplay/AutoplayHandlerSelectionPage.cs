@@ -57,7 +57,7 @@ namespace DefaultProgramsEditorWizard.WizardDialogPages.Autoplay
             if (ListViewCache != null && e.ItemIndex >= firstItem && e.ItemIndex < firstItem + ListViewCache.Length)
                 e.Item = ListViewCache[e.ItemIndex - firstItem];
             else
-                e.Item = new ListViewItem(BuildExtListItem(CurrentList[e.ItemIndex])) { ImageIndex = e.ItemIndex };
+                e.Item = new ListViewItem(BuildHandlerListItem(CurrentList[e.ItemIndex])) { ImageIndex = e.ItemIndex };
         }
 
         void lvHandlerSelection_CacheVirtualItems(object sender, CacheVirtualItemsEventArgs e)
@@ -74,11 +74,11 @@ namespace DefaultProgramsEditorWizard.WizardDialogPages.Autoplay
 
             //Update the cache
             for (int i = 0; i < length; i++)
-                ListViewCache[i] = new ListViewItem(BuildExtListItem(CurrentList[firstItem + i])) { ImageIndex = firstItem + i };
+                ListViewCache[i] = new ListViewItem(BuildHandlerListItem(CurrentList[firstItem + i])) { ImageIndex = firstItem + i };
         }
 
-        string[] BuildExtListItem(AutoplayHandler extensionInfo)
-            => new string[] { extensionInfo.ActionText, extensionInfo.ProviderText };
+        string[] BuildHandlerListItem(AutoplayHandler handler)
+            => new string[] { handler.ActionText, handler.ProviderText };
 
         string ListToString(List<ExtensionInfo> exts)
         {
@@ -133,7 +133,7 @@ namespace DefaultProgramsEditorWizard.WizardDialogPages.Autoplay
                         var combined_result = args.Result as List<AutoplayHandler>;
                         lastSearchTerm = search;
                         LastSearchSubset = combined_result;
-                        this.BeginInvoke((MethodInvoker)(() => load_extension_info(combined_result)));
+                        this.BeginInvoke((MethodInvoker)(() => LoadListView(combined_result)));
                     }
                     current_queries.Remove(background);
                 };
@@ -148,12 +148,12 @@ namespace DefaultProgramsEditorWizard.WizardDialogPages.Autoplay
             {
                 // Running searches are cancelled, so none replaces the complete list afterwards.
                 current_queries.ForEach(query => query.CancelAsync());
-                load_extension_info(CompleteList);
+                LoadListView(CompleteList);
             }
         }
 
 
-        void load_extension_info(List<AutoplayHandler> info)
+        void LoadListView(List<AutoplayHandler> info)
         {
             //Recreate the cache
             lvHandlerSelection.VirtualListSize = 0;
@@ -185,7 +185,7 @@ namespace DefaultProgramsEditorWizard.WizardDialogPages.Autoplay
             if (NowVisible.Equals(this))
             {
                 //Reset the list (a virtual list is emptied through VirtualListSize in
-                // load_extension_info; clearing its Items throws)
+                // LoadListView; clearing its Items throws)
                 lvHandlerSelection.SmallImageList.Images.Clear();
 
                 // Union drops duplicates, and deleted handlers are removed even if they were added
@@ -199,7 +199,7 @@ namespace DefaultProgramsEditorWizard.WizardDialogPages.Autoplay
                 // the new one.
                 CompleteList = completeList;
                 lastSearchTerm = string.Empty;
-                load_extension_info(completeList);
+                LoadListView(completeList);
 
                 // In virtual mode the item count follows VirtualListSize, so an empty result
                 // disables the list.

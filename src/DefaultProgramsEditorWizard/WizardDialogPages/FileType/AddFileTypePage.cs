@@ -26,13 +26,13 @@ namespace DefaultProgramsEditorWizard.WizardDialogPages.FileType
         private Button btSelectIcon;
         private PictureBox pbIcon;
         private TextBox tbDescription;
-        private Label lbProviderName;
+        private Label lbDescription;
         private PageCancelPanel CancelPanel;
         private Button btHelp;
         private Button btSave;
         private Button btCancel;
         private TextBox tbNewProgID;
-        private Label lbActionName;
+        private Label lbNewProgID;
         public Label lbMainInstructions;
         private CheckBox cbUseAutoProgID;
         private Aero.Controls.SplitButton sbSave;
@@ -176,12 +176,12 @@ namespace DefaultProgramsEditorWizard.WizardDialogPages.FileType
             this.btSelectIcon = new Button();
             this.pbIcon = new PictureBox();
             this.tbDescription = new TextBox();
-            this.lbProviderName = new Label();
+            this.lbDescription = new Label();
             this.cmsSaveAs = new ContextMenuStrip(this.components);
             this.tsmiRegistry = new ToolStripMenuItem();
             this.tsmiRegFile = new ToolStripMenuItem();
             this.tbNewProgID = new TextBox();
-            this.lbActionName = new Label();
+            this.lbNewProgID = new Label();
             this.lbMainInstructions = new Label();
             this.cbUseAutoProgID = new CheckBox();
             this.CancelPanel = new PageCancelPanel();
@@ -237,17 +237,17 @@ namespace DefaultProgramsEditorWizard.WizardDialogPages.FileType
             this.tbDescription.Size = new Size(275, 23);
             this.tbDescription.TabIndex = 30;
             // 
-            // lbProviderName
+            // lbDescription
             // 
-            this.lbProviderName.AutoSize = true;
-            this.lbProviderName.Font = new Font("Segoe UI", 9F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(0)));
-            this.lbProviderName.ForeColor = SystemColors.ControlText;
-            this.lbProviderName.Location = new Point(85, 120);
-            this.lbProviderName.Margin = new Padding(60, 20, 3, 0);
-            this.lbProviderName.Name = "lbProviderName";
-            this.lbProviderName.Size = new Size(70, 15);
-            this.lbProviderName.TabIndex = 96;
-            this.lbProviderName.Text = "Description:";
+            this.lbDescription.AutoSize = true;
+            this.lbDescription.Font = new Font("Segoe UI", 9F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(0)));
+            this.lbDescription.ForeColor = SystemColors.ControlText;
+            this.lbDescription.Location = new Point(85, 120);
+            this.lbDescription.Margin = new Padding(60, 20, 3, 0);
+            this.lbDescription.Name = "lbDescription";
+            this.lbDescription.Size = new Size(70, 15);
+            this.lbDescription.TabIndex = 96;
+            this.lbDescription.Text = "Description:";
             // 
             // cmsSaveAs
             // 
@@ -282,17 +282,17 @@ namespace DefaultProgramsEditorWizard.WizardDialogPages.FileType
             this.tbNewProgID.Size = new Size(275, 23);
             this.tbNewProgID.TabIndex = 10;
             // 
-            // lbActionName
+            // lbNewProgID
             // 
-            this.lbActionName.AutoSize = true;
-            this.lbActionName.Font = new Font("Segoe UI", 9F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(0)));
-            this.lbActionName.ForeColor = SystemColors.ControlText;
-            this.lbActionName.Location = new Point(59, 51);
-            this.lbActionName.Margin = new Padding(60, 0, 60, 0);
-            this.lbActionName.Name = "lbActionName";
-            this.lbActionName.Size = new Size(96, 15);
-            this.lbActionName.TabIndex = 93;
-            this.lbActionName.Text = "File Type ProgID:";
+            this.lbNewProgID.AutoSize = true;
+            this.lbNewProgID.Font = new Font("Segoe UI", 9F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(0)));
+            this.lbNewProgID.ForeColor = SystemColors.ControlText;
+            this.lbNewProgID.Location = new Point(59, 51);
+            this.lbNewProgID.Margin = new Padding(60, 0, 60, 0);
+            this.lbNewProgID.Name = "lbNewProgID";
+            this.lbNewProgID.Size = new Size(96, 15);
+            this.lbNewProgID.TabIndex = 93;
+            this.lbNewProgID.Text = "File Type ProgID:";
             // 
             // lbMainInstructions
             // 
@@ -398,10 +398,10 @@ namespace DefaultProgramsEditorWizard.WizardDialogPages.FileType
             this.Controls.Add(this.btSelectIcon);
             this.Controls.Add(this.pbIcon);
             this.Controls.Add(this.tbDescription);
-            this.Controls.Add(this.lbProviderName);
+            this.Controls.Add(this.lbDescription);
             this.Controls.Add(this.CancelPanel);
             this.Controls.Add(this.tbNewProgID);
-            this.Controls.Add(this.lbActionName);
+            this.Controls.Add(this.lbNewProgID);
             this.Controls.Add(this.lbMainInstructions);
             this.Name = "AddFileTypePage";
             this.Size = new Size(600, 370);

@@ -19,14 +19,14 @@ namespace DefaultProgramsEditorWizard.WizardDialogPages.FileType
         private Aero.Controls.MainInstructionsLabel mainInstructionsLabel1;
         private ProgressBar pbStatus;
         private Label label1;
-        BackgroundWorker async = new BackgroundWorker();
+        BackgroundWorker worker = new BackgroundWorker();
 
         public BackupRestoreStatus(string BackupDir)
         {
             InitializeComponent();
             mainInstructionsLabel1.Text = "Creating backup...";
 
-            async.DoWork += delegate
+            worker.DoWork += delegate
             {
                 // The backup processes may still be running when CreateBackup returns. The loop
                 // waits until every one has exited, and on each pass moves any that are still
@@ -61,7 +61,7 @@ namespace DefaultProgramsEditorWizard.WizardDialogPages.FileType
             // The worker is started from Load on the UI thread, so this handler also runs there
             // and can call Close directly. An exception thrown in DoWork also ends here and is
             // shown before the form closes.
-            async.RunWorkerCompleted += (sender, e) => WorkCompleted(e, "An error occurred when attempting to create the backup.");
+            worker.RunWorkerCompleted += (sender, e) => WorkCompleted(e, "An error occurred when attempting to create the backup.");
             // Work starts on Load rather than in the constructor, so the form exists and is shown
             // before the worker can finish and close it.
             this.Load += BackupRestoreStatus_Load;
@@ -72,7 +72,7 @@ namespace DefaultProgramsEditorWizard.WizardDialogPages.FileType
             InitializeComponent();
             mainInstructionsLabel1.Text = "Restoring backup...";
 
-            async.DoWork += delegate
+            worker.DoWork += delegate
             {
                 // Files are restored one at a time in array order. An empty array closes the
                 // dialog at once.
@@ -82,13 +82,13 @@ namespace DefaultProgramsEditorWizard.WizardDialogPages.FileType
                 }
                 return;
             };
-            async.RunWorkerCompleted += (sender, e) => WorkCompleted(e, "An error occurred when attempting to restore the backup.");
+            worker.RunWorkerCompleted += (sender, e) => WorkCompleted(e, "An error occurred when attempting to restore the backup.");
             this.Load += BackupRestoreStatus_Load;
         }
 
         private void BackupRestoreStatus_Load(object sender, EventArgs e)
         {
-            async.RunWorkerAsync();
+            worker.RunWorkerAsync();
         }
 
         private void WorkCompleted(RunWorkerCompletedEventArgs e, string error)

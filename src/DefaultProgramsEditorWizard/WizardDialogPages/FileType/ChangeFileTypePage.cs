@@ -133,7 +133,7 @@ namespace DefaultProgramsEditorWizard.WizardDialogPages.FileType
 
 			for (int count = 0; count < newCacheSize; count++)
 			{
-				ListViewCache[count] = new ListViewItem(BuildExtListItem(CurrentList[firstItem + count]));
+				ListViewCache[count] = new ListViewItem(BuildFileTypeListItem(CurrentList[firstItem + count]));
 			}
 		}
 
@@ -147,14 +147,14 @@ namespace DefaultProgramsEditorWizard.WizardDialogPages.FileType
 			}
 			//someone is requesting an item off the list that's not yet in the cache
 			//So just create the item manually and set that.
-			e.Item = new ListViewItem(BuildExtListItem(CurrentList[e.ItemIndex]));
+			e.Item = new ListViewItem(BuildFileTypeListItem(CurrentList[e.ItemIndex]));
 		}
 
 		/// <summary>
 		/// The column order matches chProgID, chDescription and chExtensions. Extensions are joined
 		/// as ".htm, .html".
 		/// </summary>
-		private string[] BuildExtListItem(ProgID progID)
+		private string[] BuildFileTypeListItem(ProgID progID)
 		{
 			return new string[]
 			{

@@ -34,7 +34,7 @@ namespace DefaultProgramsEditorWizard.WizardDialogPages.FileType
 			{
 				this.lvVerbPrecedence.Items.Add(new ListViewItem(new[] {
 					curVerb.GetShellDisplayText(),
-					this.GetDisplayCommmand(curVerb),
+					this.GetDisplayCommand(curVerb),
 					this.GetLocationDisplayText(SelectedExtension, curVerb)
 				}));
 			}
@@ -48,15 +48,15 @@ namespace DefaultProgramsEditorWizard.WizardDialogPages.FileType
 			this.clbDeleteAll.Text = string.Format(this.clbDeleteAll.Text, renderedVerb);
 		}
 
-		private string RenderVerb(Verb SelectedVerb)
+		private string RenderVerb(Verb verb)
 		{
 			// Get a string that will identifies the given verb.
 
-			string DisplayCommand = this.GetDisplayCommmand(SelectedVerb);
+			string DisplayCommand = this.GetDisplayCommand(verb);
 
 			// "Open" with command "Editor" gives "\"Open\" (with Editor)". An empty command gives
 			// just "\"Open\"".
-			return "\"" + SelectedVerb.GetShellDisplayText() + "\"" + (!string.IsNullOrEmpty(DisplayCommand) ? (" (with " + DisplayCommand + ")") : string.Empty);
+			return "\"" + verb.GetShellDisplayText() + "\"" + (!string.IsNullOrEmpty(DisplayCommand) ? (" (with " + DisplayCommand + ")") : string.Empty);
 		}
 
 		private void btCancel_Click(object sender, EventArgs e)
@@ -171,7 +171,7 @@ namespace DefaultProgramsEditorWizard.WizardDialogPages.FileType
 			return string.Join(", ", texts.Where(s => !string.IsNullOrEmpty(s)).Distinct().ToArray());
 		}
 
-		private string GetDisplayCommmand(Verb DisplayVerb)
+		private string GetDisplayCommand(Verb DisplayVerb)
 		{
 			// Get a string that will identify the program that the verb targets.
 

@@ -38,7 +38,7 @@ namespace DefaultProgramsEditorWizard.WizardDialogPages.FileType
             llRegistryVerb.Visible = Helper.ShowJumpToVerbLink;
             lvCLSIDObjects.Enabled = false;
             sbSearch.Enabled = false;
-            sbSearch.TextChanged += searchBox1_TextChanged;
+            sbSearch.TextChanged += sbSearch_TextChanged;
             pbActivity.Style = ProgressBarStyle.Marquee;
 
             // Load drop targets
@@ -49,8 +49,8 @@ namespace DefaultProgramsEditorWizard.WizardDialogPages.FileType
 
                 // sort it by name
                 Func<string, string, int> Compare = (string a, string b) => string.Equals(a, b, StringComparison.OrdinalIgnoreCase) ? 0 : string.IsNullOrEmpty(a) ? 1 : string.IsNullOrEmpty(b) ? -1 : string.Compare(a, b, true);
-                Comparison<DropTargetInfo> _Comparison = (DropTargetInfo a, DropTargetInfo b) => Compare(a.FriendlyTargetName, b.FriendlyTargetName);
-                DropTargets.Sort(_Comparison);
+                Comparison<DropTargetInfo> byName = (DropTargetInfo a, DropTargetInfo b) => Compare(a.FriendlyTargetName, b.FriendlyTargetName);
+                DropTargets.Sort(byName);
 
                 // Load used objects 
                 UsedDropTargets = new List<DropTargetInfo>();
@@ -68,7 +68,7 @@ namespace DefaultProgramsEditorWizard.WizardDialogPages.FileType
                     });
                 });
                 // and sorting here
-                UsedDropTargets.Sort(_Comparison);
+                UsedDropTargets.Sort(byName);
 
                 // Load it to list on UI thread
                 lvCLSIDObjects.BeginInvoke((MethodInvoker)delegate
@@ -91,7 +91,7 @@ namespace DefaultProgramsEditorWizard.WizardDialogPages.FileType
             Load += delegate { CLSIDObjects.RunWorkerAsync(); };
         }
 
-        private void searchBox1_TextChanged(object sender, EventArgs e)
+        private void sbSearch_TextChanged(object sender, EventArgs e)
         {
             if (sbSearch.Text == string.Empty)
             {
@@ -110,14 +110,14 @@ namespace DefaultProgramsEditorWizard.WizardDialogPages.FileType
                 // the next search content will have less items, so we don't 
                 // have to search through all items from the BIG set, use 
                 // "LastSearchSet" instead
-                IEnumerable<DropTargetInfo> SP_Drop_Target = LastSearchQuery != string.Empty && Query.StartsWith(LastSearchQuery)
+                IEnumerable<DropTargetInfo> SearchSet = LastSearchQuery != string.Empty && Query.StartsWith(LastSearchQuery)
                     ? LastSearchSet
                     : DropTargets;
 
                 // Where is lazy, so this filter runs when LoadListContent enumerates it on the UI
                 // thread. A match is a case-sensitive CLSID prefix or a name containing the text
                 // in any case.
-                IEnumerable<DropTargetInfo> Result = SP_Drop_Target.
+                IEnumerable<DropTargetInfo> Result = SearchSet.
                     Where(DT => DT.CLSID.StartsWith(Query) ||
                     DT.FriendlyTargetName.IndexOf(Query, 0, StringComparison.OrdinalIgnoreCase) > -1);
 
@@ -135,14 +135,14 @@ namespace DefaultProgramsEditorWizard.WizardDialogPages.FileType
             Search.RunWorkerAsync();
         }
 
-        private void LoadListContent(IEnumerable<DropTargetInfo> DropTargets)
+        private void LoadListContent(IEnumerable<DropTargetInfo> AllObjects)
         {
             // These controls start disabled and are enabled on the first load, once the background
             // work has produced a list.
             sbSearch.Enabled = true;
             lvCLSIDObjects.Enabled = true;
             lvCLSIDObjects.Items.Clear();
-            foreach (var DT in DropTargets)
+            foreach (var DT in AllObjects)
             {
                 lvCLSIDObjects.Items.Add(new ListViewItem(new[] { DT.FriendlyTargetName, DT.CLSID })
                 {
@@ -175,7 +175,7 @@ namespace DefaultProgramsEditorWizard.WizardDialogPages.FileType
             }
         }
 
-        private void lvDropTargets_SelectedIndexChanged(object sender, EventArgs e)
+        private void lvCLSIDObjects_SelectedIndexChanged(object sender, EventArgs e)
         {
             // Clearing the selection leaves SelectedDropTarget at its previous value.
             if (lvCLSIDObjects.SelectedItems.Count > 0 && lvCLSIDObjects.SelectedItems[0] != null)
@@ -184,7 +184,7 @@ namespace DefaultProgramsEditorWizard.WizardDialogPages.FileType
             }
         }
 
-        private void lvDropTargets_DoubleClick(object sender, EventArgs e)
+        private void lvCLSIDObjects_DoubleClick(object sender, EventArgs e)
         {
             // Double-click accepts with whatever SelectedDropTarget was last set by a selection
             // change.
@@ -308,8 +308,8 @@ namespace DefaultProgramsEditorWizard.WizardDialogPages.FileType
             lvCLSIDObjects.TabIndex = 67;
             lvCLSIDObjects.UseCompatibleStateImageBehavior = false;
             lvCLSIDObjects.View = View.Details;
-            lvCLSIDObjects.SelectedIndexChanged += lvDropTargets_SelectedIndexChanged;
-            lvCLSIDObjects.DoubleClick += lvDropTargets_DoubleClick;
+            lvCLSIDObjects.SelectedIndexChanged += lvCLSIDObjects_SelectedIndexChanged;
+            lvCLSIDObjects.DoubleClick += lvCLSIDObjects_DoubleClick;
             // 
             // chDisplayName
             // 

@@ -100,7 +100,7 @@ namespace DefaultProgramsEditorWizard.WizardDialogPages.FileType
             lvExtensions.CacheVirtualItems += new CacheVirtualItemsEventHandler(CacheVirtualItems);
 
             sbSearch.SearchTextBox.KeyDown += new System.Windows.Forms.KeyEventHandler(SearchTextBox_KeyDown);
-            sbSearch.TextChanged += new System.EventHandler(searchBox1_TextChanged);
+            sbSearch.TextChanged += new System.EventHandler(sbSearch_TextChanged);
 
             delay.Elapsed += new ElapsedEventHandler(delay_Elapsed);
             // The timer raises Elapsed on the UI thread, so searches start and finish there.
@@ -155,7 +155,7 @@ namespace DefaultProgramsEditorWizard.WizardDialogPages.FileType
             Filter(sbSearch.Text);
         }
 
-        private void searchBox1_TextChanged(object sender, EventArgs e)
+        private void sbSearch_TextChanged(object sender, EventArgs e)
         {
             // An empty box is filtered immediately. Any other text waits for the timer, so a burst
             // of typing runs one search.

@@ -196,24 +196,24 @@ namespace DefaultProgramsEditorWizard.WizardDialogPages.FileType
                         AddPerceivedType = true;
                 }
 
-                string OpenWithList = string.Empty;
+                string Scope = string.Empty;
 
                 if (AddExtension)
                 {
-                    OpenWithList = SelectedExtension.Extension + " files";
+                    Scope = SelectedExtension.Extension + " files";
                 }
 
                 if (AddDescription)
                 {
-                    OpenWithList = SelectedExtension.DescriptionInfo.Description + " files";
+                    Scope = SelectedExtension.DescriptionInfo.Description + " files";
                 }
 
                 if (AddPerceivedType)
                 {
-                    OpenWithList = (AddDescription && !AddExtension ? OpenWithList + ", " : "")+ SelectedExtension.PerceivedType + " files";
+                    Scope = (AddDescription && !AddExtension ? Scope + ", " : "")+ SelectedExtension.PerceivedType + " files";
                 }
 
-                return OpenWithList;
+                return Scope;
             }
             catch (NullReferenceException)
             {
@@ -225,7 +225,7 @@ namespace DefaultProgramsEditorWizard.WizardDialogPages.FileType
             return string.Empty;
         }
 
-        private void lvContextMenu_SelectedIndexChanged(object sender, EventArgs e)
+        private void lvOpenWithApplications_SelectedIndexChanged(object sender, EventArgs e)
         {
             if (lvOpenWithApplications.SelectedIndices.Count > 0)
             {
@@ -662,7 +662,7 @@ namespace DefaultProgramsEditorWizard.WizardDialogPages.FileType
             this.lvOpenWithApplications.TabIndex = 10;
             this.lvOpenWithApplications.UseCompatibleStateImageBehavior = false;
             this.lvOpenWithApplications.View = View.Details;
-            this.lvOpenWithApplications.SelectedIndexChanged += new EventHandler(this.lvContextMenu_SelectedIndexChanged);
+            this.lvOpenWithApplications.SelectedIndexChanged += new EventHandler(this.lvOpenWithApplications_SelectedIndexChanged);
             // 
             // chProgramName
             // 
