@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using Aero.Wizard;
 using System.Diagnostics;
 using System.Drawing;
-using System.IO;
 
 namespace DefaultProgramsEditorWizard.WizardDialogPages
 {
@@ -91,7 +90,7 @@ namespace DefaultProgramsEditorWizard.WizardDialogPages
             Trace.WriteLine("*Success Page: Open in folder");
             // Quotes are stripped so the path can be wrapped in exactly one pair after "/select,".
             // Explorer then opens with the file selected.
-            Process.Start(Path.Combine(Environment.ExpandEnvironmentVariables("%SystemRoot%"), "explorer.exe"), "/select,\"" + tbFilePath.Text.Replace("\"", "") + "\"");
+            Helper.StartExplorer("/select,\"" + tbFilePath.Text.Replace("\"", "") + "\"");
         }
 
         private void btCopyPath_Click(object sender, EventArgs e)
