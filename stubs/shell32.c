@@ -2,7 +2,8 @@
  * Stand-in for shell32.dll (the Windows shell), which Mono lacks.
  * Built by build.sh into bin/libshell32.so; Mono finds it for DllImport("shell32.dll")
  * through LD_LIBRARY_PATH. Strings are UTF-16 (CharSet.Unicode: 2-byte characters, also
- * on Linux). What a call asks is appended as one line to $STUBS_LOG (default $HOME/stubs.log).
+ * on Linux). What SHChangeNotify and PickIconDlg are asked is appended as one line to
+ * $STUBS_LOG (default $HOME/stubs.log).
  *
  * SHChangeNotify: tells Explorer that something changed (e.g. SHCNE_ASSOCCHANGED). There is
  *   no Explorer here, so it records the event id and flags.

@@ -4,7 +4,7 @@
 set -euo pipefail
 cd "$(dirname "$0")/.."
 dotnet build DefaultProgramsEditorWizard.sln -nologo -v q
-[ -f stubs/build.sh ] && bash stubs/build.sh
+bash stubs/build.sh
 runner="${NUGET_PACKAGES:-$HOME/.nuget/packages}/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe"
 scratch=$(mktemp -d)
 trap 'rm -rf "$scratch"' EXIT

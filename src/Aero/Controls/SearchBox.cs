@@ -9,7 +9,7 @@ namespace Aero.Controls
     /// </summary>
     public class SearchBox : UserControl
     {
-        // Pages read Text from worker threads, so it is kept here instead of read from the box.
+        // The inner box's text as of its last TextChanged.
         private string _text = "";
 
         /// <summary>
