@@ -1,4 +1,3 @@
-using FileAssociationLibrary;
 using Microsoft.Win32;
 using System;
 using System.Windows.Forms;
@@ -33,7 +32,7 @@ namespace FileAssociationLibrary
                     else if (propertyValue is DropTargetInfo)
                     {
                         // Keeps only the first drop target that has a CLSID.
-                        if (((DropTargetInfo)(object)propertyValue).CLSID != null && (result) == null)
+                        if (((DropTargetInfo)(object)propertyValue).CLSID != null && result == null)
                         {
                             result = propertyValue;
                         }
@@ -42,7 +41,7 @@ namespace FileAssociationLibrary
                     {
                         // The first DDEInfo found is kept. Its null Message, Application and Topic
                         // are then filled from lower-precedence verbs, one field at a time.
-                        if ((result) == null)
+                        if (result == null)
                         {
                             result = propertyValue;
                         }
@@ -69,7 +68,7 @@ namespace FileAssociationLibrary
                     }
                     else if (propertyValue is DelegateExecuteInfo)
                     {
-                        if ((result) == null)
+                        if (result == null)
                         {
                             result = propertyValue;
                         }
